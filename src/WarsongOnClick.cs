@@ -68,10 +68,9 @@ public class WarsongOnClick : MonoBehaviour
 		WarsongSound.Instance.PlaySound (WarsongSound.Instance.roleClips [6]);
 		switch (name) {
 		case "BuyBtn":
-			// Buying needs enough coin and a free card slot. The shown line adds the price to
-			// coinCount and does not take it away.
+			// Buying needs enough coin and a free card slot, and costs the card's price.
 			if (WarsongUI.Instance.coinCount >= WarsongStoreManager.Instance.cardPrices [index] && WarsongStoreManager.Instance.cardPosCount > 0) {
-				WarsongUI.Instance.coinCount += WarsongStoreManager.Instance.cardPrices [index];
+				WarsongUI.Instance.coinCount -= WarsongStoreManager.Instance.cardPrices [index];
 				WarsongUI.Instance.UpdateCoin (0);
 				WarsongStoreManager.Instance.cardPosCount -= 1;
 				WarsongStoreManager.Instance.UpdateCard (index);
@@ -194,9 +193,9 @@ public class WarsongOnClick : MonoBehaviour
 			break;
 		case "ReviveBtn":
 			WarsongSound.Instance.PlaySound (WarsongSound.Instance.roleClips [6]);
-			// Reviving needs at least 100 coin. Otherwise the sibling ErrorInfo is shown.
+			// Reviving costs 100 coin. Without enough the sibling ErrorInfo is shown.
 			if (WarsongUI.Instance.coinCount >= 100) {
-				WarsongUI.Instance.coinCount += 100;
+				WarsongUI.Instance.coinCount -= 100;
 				WarsongUI.Instance.UpdateCoin (0);
 				WarsongMain.Instance.ReviveGame ();
 				WarsongUI.Instance.boxGroup.gameObject.SetActive (true);

@@ -693,9 +693,9 @@ public class WarsongUI : MonoBehaviour
 			{
 				return false;
 			}
-			// The target id comes from the object name after its first underscore; slots before an
+			// The target id comes from the texture name after its first underscore; slots before an
 			// empty one are already written when this returns false.
-			WarsongData.Instance.roleTargetProps[index,i]=int.Parse(selectRolePage.transform.GetChild(0).GetChild(0).GetChild(index).Find("PropsBg_"+(i+1)).GetChild(0).GetComponent<UITexture>().name.Split('_')[1]);
+			WarsongData.Instance.roleTargetProps[index,i]=int.Parse(selectRolePage.transform.GetChild(0).GetChild(0).GetChild(index).Find("PropsBg_"+(i+1)).GetChild(0).GetComponent<UITexture>().mainTexture.name.Split('_')[1]);
 		}
 		
 		return true;
@@ -918,8 +918,9 @@ public class WarsongUI : MonoBehaviour
 	public void ShowNpcInfo(WarsongNPC npc,bool isShow)
 	{
 		npcInfo.transform.Find("NPC1/icon1").GetComponent<UITexture>().mainTexture=WarsongResManager.Instance.skillTexs[npc.id];
-		npcInfo.transform.Find("NPC1/icon1/Title").GetComponent<UILabel>().text=WarsongStoreManager.Instance.npcSkillInfos[npc.id];
-		npcInfo.transform.Find("NPC1/icon1/Des").GetComponent<UILabel>().text=WarsongStoreManager.Instance.npcSkillDes[npc.id];
+		// Bosses (ids 10 to 19) repeat the skills of ids 0 to 9.
+		npcInfo.transform.Find("NPC1/icon1/Title").GetComponent<UILabel>().text=WarsongStoreManager.Instance.npcSkillInfos[npc.id%10];
+		npcInfo.transform.Find("NPC1/icon1/Des").GetComponent<UILabel>().text=WarsongStoreManager.Instance.npcSkillDes[npc.id%10];
 		npcInfo.transform.Find("NPC1/icon2/Des").GetComponent<UILabel>().text=npc.attackValue.ToString();
 		npcInfo.transform.Find("NPC_Icon/Monster_1").GetComponent<SkeletonAnimation>().skeletonDataAsset=WarsongNPCManager.Instance.npcDataAssets[npc.id];
 		npcInfo.transform.Find("NPC_Icon/Monster_1").GetComponent<SkeletonAnimation>().Initialize(true);
