@@ -39,12 +39,10 @@ namespace Host {
 			cam.AddComponent<UICamera>();
 
 			GameObject startPage = Add("StartPage", ui);
-			Widget("Title", startPage, 0, 180, "title");
 			GameObject levelBtn = Widget("LevelBtn1", startPage, 0, 0, "LevelBtn1", 200, 80);
 
 			// Cup slots are at x -120, 0, 120, y -57 (TopEye.cupPos1); cups 100x120, 20 px apart.
 			GameObject cupPage = Add("CupPage", ui);
-			Label("LevelTitle", cupPage, -60, 260, "关卡");
 			GameObject levelLabel = Label("LevelLabel", cupPage, 0, 260, "1");
 			GameObject help = Label("HelpLabel", cupPage, 0, 200, "请选择硬币所在的杯子");
 			help.SetActive(false);
@@ -56,7 +54,6 @@ namespace Host {
 
 			// Shown over the cup page, so its buttons sit below the cups.
 			GameObject overPage = Add("GameOverPage", ui);
-			Widget("GameOverBg", overPage, 0, 100, "gameover");
 			GameObject back = Widget("BackBtn", overPage, -150, -240, "BackBtn", 160, 60);
 			GameObject restart = Widget("ReStartBtn", overPage, 150, -240, "ReStartBtn", 160, 60);
 			overPage.SetActive(false);

@@ -117,7 +117,7 @@ namespace Host {
 			c.orthographic = true;
 			c.orthographicSize = 1;
 			cam.AddComponent<UICamera>();
-			GameObject camBG = Add("Camera_BG", ui);
+			Add("Camera_BG", ui);   // moved by StartGame
 			GameObject shake = Add("CameraShake", ui);
 			Animator shakeAnim = Anim(shake, "CameraShake");
 
@@ -438,6 +438,7 @@ namespace Host {
 			GameObject m = Add("Monster_" + id, holder);
 			m.transform.localScale = Vector3.one * 17;
 			SkeletonAnimation sa = Skel(m, asset, mat);
+			sa.Initialize(false);   // a prefab's skeleton is built in the editor, so the pool UpdateNpc re-arms has its state
 			Box(m, 6, 7, 0, 3);
 			WarsongNPC npc = m.AddComponent<WarsongNPC>();
 			npc.id = id;

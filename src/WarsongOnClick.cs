@@ -128,6 +128,7 @@ public class WarsongOnClick : MonoBehaviour
 		case "ReplayBtn":
 			WarsongMain.Instance.totalCoin = 0;
 			WarsongMain.Instance.ReSetGame ();
+			WarsongUI.Instance.boxGroup.gameObject.SetActive (true);
 			break;
 		case "LevelNum1":
 			WarsongUI.Instance.levelPage.SetActive (false);

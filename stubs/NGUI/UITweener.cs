@@ -19,7 +19,7 @@ public abstract class UITweener : MonoBehaviour
 	List<EventDelegate.Callback> onFinished = new List<EventDelegate.Callback>();
 	float factor, waitLeft;
 	int direction = 1;
-	bool begun;
+	bool begun, finishing;
 
 	public void AddOnFinished(EventDelegate.Callback callback)
 	{
@@ -56,8 +56,7 @@ public abstract class UITweener : MonoBehaviour
 		{
 			factor = direction > 0 ? 1f : 0f;
 			OnUpdate(factor);
-			enabled = false;
-			foreach (EventDelegate.Callback cb in onFinished.ToArray()) cb();
+			finishing = true;
 			return;
 		}
 		if (style == Style.Loop)
@@ -71,6 +70,15 @@ public abstract class UITweener : MonoBehaviour
 			direction = -direction;
 		}
 		OnUpdate(factor);
+	}
+
+	// The callbacks wait until every tweener has sampled this frame, so they see all of them at their ends.
+	void LateUpdate()
+	{
+		if (!finishing) return;
+		finishing = false;
+		enabled = false;
+		foreach (EventDelegate.Callback cb in onFinished.ToArray()) cb();
 	}
 
 	protected abstract void OnUpdate(float factor);
