@@ -40,6 +40,60 @@ namespace Tests
 		protected bool Logged(string line) { return game.Log.Any(l => l.Contains(line)); }
 		protected void NoErrors() { Assert.DoesNotContain(game.Log, l => l.StartsWith("Error")); }
 
+		// Warsong: a new game, past the boss preview, with the first monsters placed.
+		protected void NewGame()
+		{
+			Load("warsong");
+			game.Click("StartBtn");
+			game.Wait(6);
+			Assert.True(WarsongMain.Instance.startGame);
+		}
+
+		protected static Transform Npcs { get { return WarsongUI.Instance.fightBGPage.transform.Find("NpcGroup"); } }
+
+		protected static WarsongNPC MonsterAt(int pos)
+		{
+			foreach (Transform t in Npcs)
+				if (t.GetComponent<WarsongNPC>() is WarsongNPC npc && npc && npc.posId == pos) return npc;
+			return null;
+		}
+
+		// A path the driver takes to this very object: "NAME:N".
+		protected string PathOf(GameObject go)
+		{
+			for (int n = 0; ; n++)
+			{
+				GameObject found = game.Resolve(go.name + ":" + n);
+				Assert.True(found != null, "not reachable " + go.name);
+				if (found == go) return go.name + ":" + n;
+			}
+		}
+
+		protected static Transform Slot(int i) { return WarsongUI.Instance.boxGroup.GetChild(i); }
+
+		// Opens box i by clicking it, then gives its prop the type asked for (-1 keeps the random one).
+		protected GameObject OpenBox(int i, int type = -1)
+		{
+			game.Click("Slot_" + i + "/BoxBtn");
+			GameObject props = Slot(i).GetChild(1).gameObject;
+			Assert.True(props.activeSelf);
+			if (type >= 0)
+			{
+				props.GetComponent<UITexture>().mainTexture = WarsongUI.Instance.propsTexs[type];
+				props.transform.Find("AttackLabel").GetComponent<UILabel>().text = WarsongPropsManager.Instance.attackValues[type].ToString();
+			}
+			return props;
+		}
+
+		protected static void SetHp(WarsongNPC npc, int hp, int max)
+		{
+			npc.currHpLabel.text = hp.ToString();
+			npc.maxHpLabel.text = " " + max;
+		}
+
+		protected static string Hp { get { return WarsongRole.Instance.currHp.text; } }
+		protected static int Coins { get { return WarsongUI.Instance.coinCount; } }
+
 		public void Dispose() { File.Delete(prefs); }
 	}
 }
