@@ -12,7 +12,7 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening
 {
-	public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InBounce, OutBounce, InOutBounce }
+	public enum Ease { OutQuad, InBounce }
 
 	public abstract class Tween
 	{
@@ -71,16 +71,8 @@ namespace DG.Tweening
 
 		internal static float Evaluate(Ease ease, float x)
 		{
-			switch (ease)
-			{
-				case Ease.Linear: return x;
-				case Ease.InQuad: return x * x;
-				case Ease.InOutQuad: return x < 0.5f ? 2f * x * x : 1f - 2f * (1f - x) * (1f - x);
-				case Ease.OutBounce: return Bounce(x);
-				case Ease.InBounce: return 1f - Bounce(1f - x);
-				case Ease.InOutBounce: return x < 0.5f ? (1f - Bounce(1f - 2f * x)) / 2f : (1f + Bounce(2f * x - 1f)) / 2f;
-				default: return 1f - (1f - x) * (1f - x);   // OutQuad, DOTween's default
-			}
+			if (ease == Ease.InBounce) return 1f - Bounce(1f - x);
+			return 1f - (1f - x) * (1f - x);   // OutQuad, DOTween's default
 		}
 
 		static float Bounce(float x)

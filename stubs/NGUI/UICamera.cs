@@ -13,11 +13,16 @@ public class UICamera : MonoBehaviour
 
 	void Awake() { currentCamera = GetComponent<Camera>(); }
 
+	// The top collider under the mouse, passing over those whose widget is switched off (not drawn).
 	static GameObject UnderMouse()
 	{
 		if (currentCamera == null) return null;
-		RaycastHit hit;
-		return Physics.Raycast(currentCamera.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider.gameObject : null;
+		foreach (RaycastHit hit in Physics.RaycastAll(currentCamera.ScreenPointToRay(Input.mousePosition)))
+		{
+			UIWidget w = hit.collider.GetComponent<UIWidget>();
+			if (w == null || w.enabled) return hit.collider.gameObject;
+		}
+		return null;
 	}
 
 	static void Notify(GameObject go, string message, object arg = null)

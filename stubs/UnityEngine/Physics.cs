@@ -46,8 +46,15 @@ namespace UnityEngine
         // Nearest enabled collider of an object active in hierarchy; on a tie the later one in hierarchy order wins.
         public static bool Raycast(Ray ray, out RaycastHit hit)
         {
-            hit = default(RaycastHit);
-            float best = float.MaxValue;
+            RaycastHit[] hits = RaycastAll(ray);
+            hit = hits.Length > 0 ? hits[0] : default(RaycastHit);
+            return hits.Length > 0;
+        }
+
+        // Every collider the ray meets, in the order Raycast prefers them.
+        public static RaycastHit[] RaycastAll(Ray ray)
+        {
+            var hits = new System.Collections.Generic.List<RaycastHit>();
             foreach (var go in Engine.HierarchyOrder())
             {
                 if (!go.activeInHierarchy) continue;
@@ -55,10 +62,10 @@ namespace UnityEngine
                 {
                     if (!(c is Collider col) || !col.enabled || col.destroyed) continue;
                     float t = col.Hit(ray);
-                    if (t >= 0 && t <= best) { best = t; hit = new RaycastHit { collider = col, point = ray.GetPoint(t), distance = t }; }
+                    if (t >= 0) hits.Insert(0, new RaycastHit { collider = col, point = ray.GetPoint(t), distance = t });
                 }
             }
-            return hit.collider != null;
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(hits, h => h.distance));
         }
     }
 
