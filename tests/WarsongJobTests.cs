@@ -128,6 +128,11 @@ namespace Tests
 			game.Click("SkillBtn");
 			Assert.Equal("130", Hp);
 			Assert.Equal(1f, role.skillBar.fillAmount);
+			GameObject sword = OpenBox(0, 3);
+			role.SetRole(2);
+			role.skillBar.fillAmount = 0;
+			game.Click("SkillBtn");
+			Assert.Equal(((int)(WarsongPropsManager.Instance.attackValues[3] * 1.33f)).ToString(), sword.transform.Find("AttackLabel").GetComponent<UILabel>().text);
 			NoErrors();
 		}
 
