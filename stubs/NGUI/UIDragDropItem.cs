@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
 {
-	public enum Restriction { None, Horizontal, Vertical, PressAndHold }
+	public enum Restriction { None }
 
 	public Restriction restriction = Restriction.None;
 	public bool interactable = true;

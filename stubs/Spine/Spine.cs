@@ -12,9 +12,7 @@ namespace Spine
 
 	public class TrackEntry
 	{
-		public int TrackIndex { get; internal set; }
 		public Animation Animation { get; internal set; }
-		public bool Loop { get; set; }
 	}
 
 	public class AnimationState
@@ -24,18 +22,13 @@ namespace Spine
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			var entry = new TrackEntry { TrackIndex = trackIndex, Animation = new Animation(animationName), Loop = loop };
+			var entry = new TrackEntry { Animation = new Animation(animationName) };
 			while (tracks.Count <= trackIndex) tracks.Add(null);
 			tracks[trackIndex] = entry;
 			return entry;
 		}
 
 		public TrackEntry GetCurrent(int trackIndex) { return trackIndex >= 0 && trackIndex < tracks.Count ? tracks[trackIndex] : null; }
-	}
-
-	public class SkeletonData
-	{
-		public string Name { get; internal set; }
 	}
 
 	public class Skin
@@ -46,9 +39,7 @@ namespace Spine
 
 	public class Skeleton
 	{
-		public SkeletonData Data { get; private set; }
 		public Skin Skin { get; private set; }
-		public Skeleton(SkeletonData data) { Data = data; }
 		public void SetSkin(string skinName) { Skin = new Skin(skinName); }
 	}
 }
@@ -71,7 +62,7 @@ namespace Spine.Unity
 			if (!overwrite && state != null && ReferenceEquals(state.owner, this)) return;
 			if (skeletonDataAsset == null) { state = null; skeleton = null; return; }
 			state = new Spine.AnimationState { owner = this };
-			skeleton = new Spine.Skeleton(new Spine.SkeletonData { Name = skeletonDataAsset.name });
+			skeleton = new Spine.Skeleton();
 		}
 	}
 }

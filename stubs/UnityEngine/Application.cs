@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable }
 
     public static class Application
     {
@@ -15,13 +15,11 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Engine.time; } }
         public static float deltaTime { get { return Engine.deltaTime; } }
-        public static int frameCount { get { return (int)Engine.frame; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Write("Warning: " + message); }
         public static void LogError(object message) { Write("Error: " + message); }
         static void Write(string line) { Engine.Log.Add(line); Console.WriteLine(line); }
     }
@@ -30,7 +28,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
         public static void InitState(int seed) { rng = new System.Random(seed); }
-        public static float value { get { return (float)rng.NextDouble(); } }
         // Excludes max; when min > max the result lies in (max, min].
         public static int Range(int min, int max)
         {

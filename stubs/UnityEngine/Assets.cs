@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Texture : Object { public virtual int width { get; set; } public virtual int height { get; set; } }
-    public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+    public class Texture : Object { }
+    public class Texture2D : Texture { public Texture2D(int width, int height) { } }
     public class Sprite : Object { }
     public class AnimationClip : Object { public float length; }
     public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips = new AnimationClip[0]; }
@@ -18,13 +18,9 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly HashSet<string> keywords = new HashSet<string>();
         public Material(string name) { this.name = name; }
-        public Material(Material source) { name = source.name; floats = new Dictionary<string, float>(source.floats); keywords = new HashSet<string>(source.keywords); }
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
         public void SetFloat(string property, float value) { floats[property] = value; }
         public float GetFloat(string property) { return floats.TryGetValue(property, out float v) ? v : 0; }
-        public bool HasProperty(string property) { return floats.ContainsKey(property); }
     }
 
     public class Renderer : Component
@@ -36,16 +32,13 @@ namespace UnityEngine
         internal bool visible;
         internal override void ResetEngineState() { visible = false; }
 
-        public bool isVisible { get { return visible; } }
         public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
         public Material material
         {
             get { return mats.Length > 0 ? mats[0] : null; }
             set { if (mats.Length > 0) mats[0] = value; else mats = new[] { value }; }
         }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
     }
     public class MeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
+    public class SpriteRenderer : Renderer { public Sprite sprite; }
 }

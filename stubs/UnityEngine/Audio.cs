@@ -4,12 +4,9 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = lengthSamples / (float)frequency };
+            return new AudioClip { name = name, length = lengthSamples / (float)frequency };
         }
     }
 
@@ -36,7 +33,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         string state = "";
         public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(state); }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer)
         {
@@ -58,6 +54,5 @@ namespace UnityEngine
     {
         internal AnimatorClipInfo(AnimationClip clip) { this.clip = clip; }
         public AnimationClip clip { get; }
-        public float weight { get { return 1; } }
     }
 }

@@ -144,7 +144,7 @@ namespace UnityEngine
         static List<MonoBehaviour> LiveBehaviours() { return Behaviours(HierarchyOrder().FindAll(g => g.activeInHierarchy)); }
 
         // ---- lifecycle ----
-        // go has just become active in hierarchy: Awake (once) and OnEnable for its live subtree, pre-order.
+        // go has just become active in hierarchy: Awake (once) for its live subtree, pre-order.
         internal static void Activate(GameObject go)
         {
             if (!IsRegistered(go) || !go.activeInHierarchy) return;
@@ -156,17 +156,14 @@ namespace UnityEngine
         {
             if (!(c is MonoBehaviour mb)) return;
             if (!mb.awoken) { mb.awoken = true; CallLifecycle(mb, "Awake"); }
-            if (mb.enabled && Live(mb)) CallLifecycle(mb, "OnEnable");
         }
-        // go has just left the active hierarchy: OnDisable, and its coroutines (and its live subtree's) stop.
+        // go has just left the active hierarchy: its coroutines (and its live subtree's) stop.
         internal static void Deactivate(GameObject go)
         {
             var objs = new List<GameObject>();
             Subtree(go, objs, true);
-            var mbs = Behaviours(objs);
-            var set = new HashSet<MonoBehaviour>(mbs);
+            var set = new HashSet<MonoBehaviour>(Behaviours(objs));
             StopCoroutines(c => set.Contains(c.owner));
-            foreach (var mb in mbs) if (mb.awoken && mb.enabled) CallLifecycle(mb, "OnDisable");
         }
 
         internal static void ScheduleDestroy(Object obj, float t)
@@ -196,11 +193,7 @@ namespace UnityEngine
             StopCoroutines(c => c.owner.destroyed);
             invokes.RemoveAll(i => i.owner.destroyed);
         }
-        static void Finish(MonoBehaviour mb)
-        {
-            if (mb.awoken && mb.enabled && Live(mb)) CallLifecycle(mb, "OnDisable");
-            CallLifecycle(mb, "OnDestroy");
-        }
+        static void Finish(MonoBehaviour mb) { CallLifecycle(mb, "OnDestroy"); }
 
         // ---- script calls ----
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
@@ -254,7 +247,6 @@ namespace UnityEngine
             co.wait = null;
             if (y is WaitForSeconds w) { co.wait = w; co.until = time + w.seconds; }
             else if (y is Coroutine c) co.wait = c;
-            else if (y is IEnumerator e) co.wait = StartCoroutine(co.owner, e);
         }
         static bool Ready(Coroutine co)
         {
@@ -271,10 +263,9 @@ namespace UnityEngine
         }
         internal static void CancelInvokes(MonoBehaviour owner, string method)
         {
-            foreach (var i in invokes) if (i.owner == owner && (method == null || i.method == method)) i.cancelled = true;
+            foreach (var i in invokes) if (i.owner == owner && i.method == method) i.cancelled = true;
             invokes.RemoveAll(i => i.cancelled);
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Exists(i => i.owner == owner && i.method == method); }
 
         // ---- rendering ----
         static void CheckVisibility()

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool activeSelf_ = true;
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool register)
         {
@@ -22,7 +21,6 @@ namespace UnityEngine
             if (register) Engine.AddRoot(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)components[0]; } }
         public bool activeSelf { get { return activeSelf_; } internal set { activeSelf_ = value; } }
         public bool activeInHierarchy { get { return activeSelf_ && !destroyed && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy); } }
@@ -37,7 +35,6 @@ namespace UnityEngine
                 tagName = value;
             }
         }
-        public bool CompareTag(string t) { return tagName == t; }
 
         public void SetActive(bool value)
         {
@@ -63,12 +60,6 @@ namespace UnityEngine
         {
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
-        }
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in components) if (c is T t && !c.destroyed) list.Add(t);
-            return list.ToArray();
         }
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -116,30 +107,15 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public bool CompareTag(string t) { return gameObject.CompareTag(t); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
         internal virtual void ResetEngineState() { }
     }
 
     public class Behaviour : Component
     {
         bool enabledFlag = true;
-        public bool enabled
-        {
-            get { return enabledFlag; }
-            set
-            {
-                if (value == enabledFlag) return;
-                enabledFlag = value;
-                if (this is MonoBehaviour mb && mb.awoken && gameObject.activeInHierarchy)
-                    Engine.CallLifecycle(mb, value ? "OnEnable" : "OnDisable");
-            }
-        }
-        public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
+        public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj, float t = 0) { Engine.ScheduleDestroy(obj, t); }
         public static void DestroyObject(Object obj, float t = 0) { Engine.ScheduleDestroy(obj, t); }
@@ -100,5 +99,4 @@ namespace UnityEngine
     public class UnityException : Exception { public UnityException(string message) : base(message) { } }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 }

@@ -6,15 +6,12 @@ namespace UnityEngine
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
         public Vector3 GetPoint(float distance) { return origin + direction * distance; }
-        public override string ToString() { return "Origin: " + origin + ", Dir: " + direction; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Collider : Component
@@ -62,7 +59,7 @@ namespace UnityEngine
                 {
                     if (!(c is Collider col) || !col.enabled || col.destroyed) continue;
                     float t = col.Hit(ray);
-                    if (t >= 0) hits.Insert(0, new RaycastHit { collider = col, point = ray.GetPoint(t), distance = t });
+                    if (t >= 0) hits.Insert(0, new RaycastHit { collider = col, distance = t });
                 }
             }
             return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(hits, h => h.distance));
@@ -74,22 +71,6 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5;
         const float W = Engine.ScreenWidth, H = Engine.ScreenHeight;
-
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (var go in Engine.HierarchyOrder())
-                {
-                    var cam = go.GetComponent<Camera>();
-                    if (cam == null || !cam.enabled || !go.activeInHierarchy) continue;
-                    if (go.CompareTag("MainCamera")) return cam;
-                    if (first == null) first = cam;
-                }
-                return first;
-            }
-        }
 
         public Ray ScreenPointToRay(Vector3 p)
         {

@@ -50,7 +50,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var s) && int.TryParse(s, out int v) ? v : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 }
