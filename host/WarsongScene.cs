@@ -8,19 +8,10 @@ using System;
 using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
+using static Host.SceneParts;
 
 namespace Host {
 	public static class WarsongScene {
-		static GameObject Add(string name, GameObject parent, float x = 0, float y = 0, bool active = true) {
-			var go = new GameObject(name);
-			if (parent != null) go.transform.parent = parent.transform;
-			go.transform.localPosition = new Vector3(x, y, 0);
-			go.transform.localScale = Vector3.one;
-			if (!active) go.SetActive(false);
-			return go;
-		}
-
-		static Texture2D T(string name) { return new Texture2D(64, 64) { name = name }; }
 		static AudioClip Clip(string name) { return AudioClip.Create(name, 22050, 1, 44100, false); }   // 0.5 s
 		static SkeletonDataAsset Asset(string name) {
 			var a = ScriptableObject.CreateInstance<SkeletonDataAsset>();
@@ -31,32 +22,6 @@ namespace Host {
 			var a = new T[n];
 			for (int i = 0; i < n; i++) a[i] = make(i);
 			return a;
-		}
-
-		static BoxCollider Box(GameObject go, float w, float h, float cx = 0, float cy = 0) {
-			var b = go.AddComponent<BoxCollider>();
-			b.size = new Vector3(w, h, 1);
-			b.center = new Vector3(cx, cy, 0);
-			return b;
-		}
-
-		// A textured widget; with a size it is also clickable (a collider of that size centred on it).
-		static GameObject W(string name, GameObject parent, float x, float y, Texture tex, float w = 0, float h = 0, bool active = true, bool enabled = true) {
-			GameObject go = Add(name, parent, x, y);
-			UITexture t = go.AddComponent<UITexture>();
-			t.mainTexture = tex;
-			t.enabled = enabled;
-			if (w > 0) Box(go, w, h);
-			if (!active) go.SetActive(false);
-			return go;
-		}
-
-		static UILabel L(string name, GameObject parent, float x, float y, string text, bool active = true) {
-			GameObject go = Add(name, parent, x, y);
-			UILabel l = go.AddComponent<UILabel>();
-			l.text = text;
-			if (!active) go.SetActive(false);
-			return l;
 		}
 
 		static Animator Anim(GameObject go, params string[] states) {
@@ -108,15 +73,7 @@ namespace Host {
 			SkeletonDataAsset[] npcAssets = Arr(20, i => Asset("monster_" + i));
 			var npcMt = new Material("npc");
 
-			GameObject ui = Add("UI Root", root);
-			ui.transform.localScale = Vector3.one * (2f / 640f);
-
-			GameObject cam = Add("Camera", ui);
-			cam.transform.position = new Vector3(0, 0, -10);
-			Camera c = cam.AddComponent<Camera>();
-			c.orthographic = true;
-			c.orthographicSize = 1;
-			cam.AddComponent<UICamera>();
+			GameObject ui = UiRoot(root);
 			Add("Camera_BG", ui);   // moved by StartGame
 			GameObject shake = Add("CameraShake", ui);
 			Animator shakeAnim = Anim(shake, "CameraShake");
