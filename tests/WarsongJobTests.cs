@@ -88,6 +88,14 @@ namespace Tests
 		public void EndRoundWalksOverClearedSlotsAndMonstersStrike()
 		{
 			NewGame();
+			WarsongNPC first = MonsterAt(0);
+			if (first != null)
+			{
+				SetHp(first, 1, 50);
+				OpenBox(0, 0);
+				game.Drag("Slot_0/Props", PathOf(first.gameObject));
+				game.Wait(2.5f);
+			}
 			foreach (Transform t in Npcs) if (t.GetComponent<WarsongNPC>() is WarsongNPC n) n.attackCountLabel.text = "0";
 			int children = Npcs.childCount;
 			game.Click("RoundBtn");

@@ -19,7 +19,7 @@ public abstract class UITweener : MonoBehaviour
 	List<EventDelegate.Callback> onFinished = new List<EventDelegate.Callback>();
 	float factor, waitLeft;
 	int direction = 1;
-	bool begun, finishing;
+	bool begun;
 
 	public void AddOnFinished(EventDelegate.Callback callback)
 	{
@@ -56,7 +56,8 @@ public abstract class UITweener : MonoBehaviour
 		{
 			factor = direction > 0 ? 1f : 0f;
 			OnUpdate(factor);
-			finishing = true;
+			enabled = false;
+			foreach (EventDelegate.Callback cb in onFinished.ToArray()) cb();
 			return;
 		}
 		if (style == Style.Loop)
@@ -70,15 +71,6 @@ public abstract class UITweener : MonoBehaviour
 			direction = -direction;
 		}
 		OnUpdate(factor);
-	}
-
-	// The callbacks wait until every tweener has sampled this frame, so they see all of them at their ends.
-	void LateUpdate()
-	{
-		if (!finishing) return;
-		finishing = false;
-		enabled = false;
-		foreach (EventDelegate.Callback cb in onFinished.ToArray()) cb();
 	}
 
 	protected abstract void OnUpdate(float factor);

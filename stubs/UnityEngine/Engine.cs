@@ -94,9 +94,6 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(c => c.done);
 
-            foreach (var mb in LiveBehaviours())
-                if (mb.started && mb.enabled && Live(mb)) CallLifecycle(mb, "LateUpdate");
-
             if (Ticked != null) Call(() => Ticked());
             CheckVisibility();
 
@@ -141,7 +138,13 @@ namespace UnityEngine
             foreach (var go in objects) foreach (var c in go.components) if (c is MonoBehaviour mb && !mb.destroyed) list.Add(mb);
             return list;
         }
-        static List<MonoBehaviour> LiveBehaviours() { return Behaviours(HierarchyOrder().FindAll(g => g.activeInHierarchy)); }
+        // Live scripts in creation order (Unity leaves the order unspecified; this one is stable).
+        static List<MonoBehaviour> LiveBehaviours()
+        {
+            var list = Behaviours(HierarchyOrder().FindAll(g => g.activeInHierarchy));
+            list.Sort((a, b) => a.order.CompareTo(b.order));
+            return list;
+        }
 
         // ---- lifecycle ----
         // go has just become active in hierarchy: Awake (once) for its live subtree, pre-order.

@@ -103,6 +103,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
+        internal long order = Engine.NextSerial();   // creation order: the order scripts run in each frame
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }

@@ -58,6 +58,7 @@ namespace UnityEngine
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         f.SetValue(copy, f.GetValue(c));
                 copy.gameObject = dst;
+                copy.order = Engine.NextSerial();
                 copy.ResetEngineState();
                 dst.components.Add(copy);
                 map[c] = copy;
