@@ -99,6 +99,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DirectionsTurnAboutTheObjectsUp()
+		{
+			var go = new GameObject("eye");
+			Vector3 right = UtilTools.GetDirection(go, 90);
+			Assert.Equal(1f, right.x, 4);
+			Assert.Equal(0f, right.z, 4);
+			go.transform.localEulerAngles = new Vector3(0, 0, 90);
+			Assert.Equal(1f, UtilTools.GetDirection(go, 90).y, 4);
+			Assert.Equal(90f, UtilTools.GetLookAtEuler(go.transform, new Vector3(5, 0, 0)).y, 3);
+			Assert.Equal(Vector3.zero, UtilTools.GetLookAtEuler(go.transform, Vector3.zero));
+		}
+
+		[Fact]
 		public void SecondsToMinutes()
 		{
 			Assert.Equal("2:05", UtilTools.Sceond2Minute(125));
