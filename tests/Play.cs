@@ -51,12 +51,9 @@ namespace Tests
 
 		protected static Transform Npcs { get { return WarsongUI.Instance.fightBGPage.transform.Find("NpcGroup"); } }
 
-		protected static WarsongNPC MonsterAt(int pos)
-		{
-			foreach (Transform t in Npcs)
-				if (t.GetComponent<WarsongNPC>() is WarsongNPC npc && npc && npc.posId == pos) return npc;
-			return null;
-		}
+		protected static WarsongNPC[] Monsters { get { return Npcs.GetComponentsInChildren<WarsongNPC>(); } }
+
+		protected static WarsongNPC MonsterAt(int pos) { return Monsters.FirstOrDefault(npc => npc.posId == pos); }
 
 		// A path the driver takes to this very object: "NAME:N".
 		protected string PathOf(GameObject go)

@@ -15,8 +15,7 @@ namespace Tests
 		// The first monster on the strip, as a path the driver resolves.
 		string Monster()
 		{
-			foreach (Transform t in Npcs) if (t.GetComponent<WarsongNPC>()) return PathOf(t.gameObject);
-			return null;
+			return Monsters.Length > 0 ? PathOf(Monsters[0].gameObject) : null;
 		}
 
 		[Fact]

@@ -96,7 +96,7 @@ namespace Tests
 				game.Drag("Slot_0/Props", PathOf(first.gameObject));
 				game.Wait(2.5f);
 			}
-			foreach (Transform t in Npcs) if (t.GetComponent<WarsongNPC>() is WarsongNPC n) n.attackCountLabel.text = "0";
+			foreach (WarsongNPC n in Monsters) n.attackCountLabel.text = "0";
 			int children = Npcs.childCount;
 			game.Click("RoundBtn");
 			game.Wait(10);
@@ -182,7 +182,7 @@ namespace Tests
 			WarsongUI.Instance.UpdateCoin(30);
 			WarsongUI.Instance.ShowBoss();
 			game.Wait(2);
-			WarsongNPC boss = Npcs.GetComponentsInChildren<WarsongNPC>().Single(n => n.id == 10);
+			WarsongNPC boss = Monsters.Single(n => n.id == 10);
 			SetHp(boss, 5, 300);
 			OpenBox(0, 0);
 			game.Drag("Slot_0/Props", PathOf(boss.gameObject));
@@ -225,7 +225,7 @@ namespace Tests
 			Assert.Equal("role_7", channel.clip.name);
 			Assert.True(channel.isPlaying);
 			game.Click("SkillBtn");
-			game.Click(PathOf(Npcs.GetComponentInChildren<WarsongNPC>().gameObject));
+			game.Click(PathOf(Monsters[0].gameObject));
 			Assert.Equal("role_6", channel.clip.name);
 
 			WarsongSound.Instance.PlayEffectSound(WarsongSound.Instance.npcClips[3]);

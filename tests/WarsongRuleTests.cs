@@ -7,8 +7,6 @@ namespace Tests
 	// The rules and error paths the Warsong jobs rest on.
 	public class WarsongRuleTests : Play
 	{
-		static WarsongNPC[] Monsters { get { return Npcs.GetComponentsInChildren<WarsongNPC>(); } }
-
 		[Fact]
 		public void ThreeBoxesARoundThenNone()
 		{
@@ -244,7 +242,7 @@ namespace Tests
 			game.Click("RoundBtn");
 			game.Wait(9);
 			Assert.Equal(4, WarsongNPCManager.Instance.roomIndex);
-			WarsongNPC boss = Npcs.GetComponentsInChildren<WarsongNPC>().Single();
+			WarsongNPC boss = Monsters.Single();
 			Assert.Equal(10, boss.id);
 			Assert.InRange(int.Parse(boss.currHpLabel.text), 300, 399);
 			Assert.False(WarsongUI.Instance.bgs[0].activeSelf);
