@@ -56,7 +56,7 @@ public class WarsongCollectObj : MonoBehaviour {
 				WarsongUI.Instance.UpdateCoin(Random.Range(10,20));
 			}else{//如果是加血宝箱  播放特效
 				WarsongEffectManager.Instance.ShowRoleAttackEff(4,true,WarsongRole.Instance.roles[0]);
-				WarsongRole.Instance.currHp.text=WarsongRole.Instance.hpValues[0].ToString();
+				WarsongRole.Instance.currHp.text=WarsongRole.Instance.hpValues[WarsongRole.Instance.roleType].ToString();
 				WarsongRole.Instance.hPBar.fillAmount=1;
 			}
 			Destroy(gameObject,0.1f);
@@ -77,7 +77,7 @@ public class WarsongCollectObj : MonoBehaviour {
 			}else{//如果是加血宝箱  播放特效
 				WarsongEffectManager.Instance.ShowRoleAttackEff(4,true,WarsongRole.Instance.roles[0]);
 				WarsongSound.Instance.PlayEffectSound(WarsongSound.Instance.roleClips[4],0);
-				WarsongRole.Instance.currHp.text=WarsongRole.Instance.hpValues[0].ToString();
+				WarsongRole.Instance.currHp.text=WarsongRole.Instance.hpValues[WarsongRole.Instance.roleType].ToString();
 				WarsongRole.Instance.hPBar.fillAmount=1;
 			}
 			Destroy(gameObject);

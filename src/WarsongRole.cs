@@ -199,8 +199,7 @@ public class WarsongRole : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Positive hp heals, negative hp damages; health is clamped to hpValues[0], not to the current
-    /// role type's maximum.
+    /// Positive hp heals, negative hp damages; health is clamped to the current role type's maximum.
     /// </summary>
     public void AddHp(int hp)
     {
@@ -225,15 +224,15 @@ public class WarsongRole : MonoBehaviour
 
         // Healing that reaches or passes the cap sets the bar to exactly full; e.g. 90 + 20 with
         // cap 100 gives 100.
-        if (int.Parse(currHp.text) + hp >= hpValues[0])
+        if (int.Parse(currHp.text) + hp >= hpValues[roleType])
         {
-            currHp.text = hpValues[0].ToString();
+            currHp.text = hpValues[roleType].ToString();
             hPBar.fillAmount = 1;
         }
         else
         {
             currHp.text = (int.Parse(currHp.text) + hp).ToString();
-            hPBar.fillAmount = float.Parse(currHp.text) / hpValues[0];
+            hPBar.fillAmount = float.Parse(currHp.text) / hpValues[roleType];
         }
     }
 
@@ -317,17 +316,17 @@ public class WarsongRole : MonoBehaviour
                 PlayLevelUpSA();
                 StartCoroutine(PlayRoleAttackEff(type, isMax));
                 int attValue = int.Parse(button.transform.Find("AttackLabel").GetComponent<UILabel>().text);
-                // Altar heals by the attack value, capped at hpValues[0], e.g. 180 + 50 with cap
-                // 200 gives 200.
-                if (int.Parse(currHp.text) + attValue >= hpValues[0])
+                // Altar heals by the attack value, capped at hpValues[roleType], e.g. 180 + 50 with
+                // cap 200 gives 200.
+                if (int.Parse(currHp.text) + attValue >= hpValues[roleType])
                 {
-                    currHp.text = hpValues[0].ToString();
+                    currHp.text = hpValues[roleType].ToString();
                     hPBar.fillAmount = 1;
                 }
                 else
                 {
                     currHp.text = (int.Parse(currHp.text) + attValue).ToString();
-                    hPBar.fillAmount = float.Parse(currHp.text) / hpValues[0];
+                    hPBar.fillAmount = float.Parse(currHp.text) / hpValues[roleType];
                 }
                 break;
             default:
@@ -489,8 +488,9 @@ public class WarsongRole : MonoBehaviour
         if (skillBar.fillAmount != 0)
         {
             // Each hit received drains the gauge by 1/skillCD of the role; e.g. CD 5 takes five
-            // hits from full to empty. The skill is usable at zero.
-            skillBar.fillAmount -= 1 / (float)skillCD[roleType];
+            // hits from full to empty. The skill is usable at zero; the fill is kept on whole
+            // steps so that float error leaves no remainder after the last hit.
+            skillBar.fillAmount = Mathf.RoundToInt(skillBar.fillAmount * skillCD[roleType] - 1) / (float)skillCD[roleType];
         }
         // One chance in fifteen to dodge unless noMiss is set; a dodge still passes the turn to
         // the next queued enemy.
@@ -662,6 +662,7 @@ public class WarsongRole : MonoBehaviour
     public void InitRole(int index)
     {
         roles[index].SetActive(true);
+        roleType = index;
         roleSA = roles[index].GetComponent<SkeletonAnimation>();
         WarsongUI.Instance.skillPage.transform.GetChild(0).GetComponent<UITexture>().mainTexture = WarsongResManager.Instance.spTexs[index];
 
@@ -734,12 +735,12 @@ public class WarsongRole : MonoBehaviour
                 {
                     if (!WarsongUI.Instance.boxGroup.GetChild(i).GetChild(0).gameObject.activeSelf)
                     {
-                        if(!WarsongUI.Instance.boxGroup.GetChild(i).GetChild(1).GetChild(4).GetComponent<UITexture>().enabled)
+                        if(!WarsongUI.Instance.boxGroup.GetChild(i).GetChild(1).GetChild(3).GetComponent<UITexture>().enabled)
                         {
                             int type = int.Parse(WarsongUI.Instance.boxGroup.GetChild(i).GetChild(1).GetComponent<UITexture>().mainTexture.name.Split('_')[1]);
                             if (type == 2 || type == 3 || type == 5)
                             {
-                                WarsongUI.Instance.boxGroup.GetChild(i).GetChild(1).GetChild(4).GetComponent<UITexture>().enabled = true;
+                                WarsongUI.Instance.boxGroup.GetChild(i).GetChild(1).GetChild(3).GetComponent<UITexture>().enabled = true;
                                 WarsongUI.Instance.boxGroup.GetChild(i).GetChild(1).GetChild(1).GetComponent<UILabel>().text = ((int)(int.Parse(WarsongUI.Instance.boxGroup.GetChild(i).GetChild(1).GetChild(1).GetComponent<UILabel>().text) * 1.33f)).ToString();
                             }
                         }

@@ -45,6 +45,24 @@ namespace Tests
 			}
 			Assert.True(mask.GetCurrentAnimatorStateInfo(0).IsName("CloseMask"));
 			Assert.True(WarsongUI.Instance.roundBtn.activeSelf);
+
+			// The fight runs as the chosen role: 200 HP, its own cap and its own skill.
+			game.Click("StartBtn");
+			game.Wait(6);
+			WarsongRole role = WarsongRole.Instance;
+			Assert.Equal("200", Text("CurrHp"));
+			role.poisoning8Count = 1;
+			foreach (WarsongNPC n in Monsters) n.attackCountLabel.text = "3";
+			game.Click("RoundBtn");
+			Assert.Equal("190", Text("CurrHp"));
+			game.Wait(5);
+			Object.Instantiate(WarsongNPCManager.Instance.collects[1]).transform.position = role.roles[0].transform.position;
+			game.Wait(0.2f);
+			Assert.Equal("200", Text("CurrHp"));
+			role.currHp.text = "100";
+			role.skillBar.fillAmount = 0;
+			game.Click("SkillBtn");
+			Assert.Equal("130", Text("CurrHp"));
 			NoErrors();
 		}
 

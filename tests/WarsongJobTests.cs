@@ -130,6 +130,11 @@ namespace Tests
 			WarsongRole role = WarsongRole.Instance;
 			game.Click("SkillBtn");
 			Assert.Equal(1f, role.skillBar.fillAmount);
+			// Role 0's gauge (CD 5) is empty after exactly five hits.
+			for (int hit = 0; hit < 5; hit++) { role.PlayBeAttacked(1, true); game.Wait(1); }
+			Assert.Equal(0f, role.skillBar.fillAmount);
+			game.Click("SkillBtn");
+			Assert.Equal(1f, role.skillBar.fillAmount);
 			role.SetRole(1);
 			role.currHp.text = "100";
 			role.skillBar.fillAmount = 0;
@@ -141,6 +146,12 @@ namespace Tests
 			role.skillBar.fillAmount = 0;
 			game.Click("SkillBtn");
 			Assert.Equal(((int)(WarsongPropsManager.Instance.attackValues[3] * 1.33f)).ToString(), sword.transform.Find("AttackLabel").GetComponent<UILabel>().text);
+			// The boost marker is not the lock: the boosted prop still goes onto the monster in front.
+			WarsongNPC front = Monsters[0];
+			front.posId = WarsongNPCManager.Instance.currNpcPos;
+			game.Drag("Slot_0/Props", PathOf(front.gameObject));
+			game.Wait(1);
+			Assert.True(Slot(0).GetChild(0).gameObject.activeSelf);
 			NoErrors();
 		}
 
