@@ -163,12 +163,11 @@ namespace Host {
 				p.AddComponent<WarsongProps>();
 				L("LevelLabel", p, -30, 30, "1");                       // 0
 				L("AttackLabel", p, 30, -30, "10");                      // 1
-				GameObject stars = Add("Level", p, 0, -40);             // 2: five stars
+				GameObject stars = Add("ClassIcon", p, 0, -40);         // 2: five stars (card 8 finds them by this name)
 				for (int s = 0; s < 5; s++) W("Star_" + s, stars, (s - 2) * 15, 0, T("star"), 0, 0, s == 0);
 				W("SkillBG", p, 0, 0, T("skillBG"), 0, 0, true, false);   // 3
 				W("Skill", p, 0, 0, otherTexs[0], 0, 0, true, false);       // 4: lock overlay (CheckEnableDrop/PlayAttack Find("Skill"))
 				W("LevelMax", p, 0, -40, T("levelMax"), 0, 0, false);
-				W("ClassIcon", p, 30, 30, T("classIcon"));
 				p.SetActive(false);
 			}
 

@@ -114,8 +114,8 @@ public class WarsongMain : MonoBehaviour
 
                 WarsongUI.Instance.ShowNpcInfo(npc, true);
 
-                // The info panel hides itself after 3 s. A second click within that time schedules
-                // another hide but does not cancel the first.
+                // The info panel hides itself 3 s after the last click.
+                CancelInvoke("HideNPcInfo");
                 Invoke("HideNPcInfo", 3f);
             }
         }
@@ -1174,9 +1174,9 @@ public class WarsongMain : MonoBehaviour
 
                 int npcCurrHp = int.Parse(obj.transform.Find("NpcHp/CurrHP").GetComponent<UILabel>().text);
 
-                // Card 9 only acts on a damaged monster. It calls PlayBeAttack with the full max
-                // HP as the amount.
-                if (npcCurrHp < npcMaxHp)
+                // Card 9 only acts on a monster below half its max HP. It calls PlayBeAttack with
+                // the full max HP as the amount.
+                if (npcCurrHp * 2 < npcMaxHp)
                 {
                     obj.GetComponent<WarsongNPC>().PlayBeAttack(npcMaxHp);
                     WarsongEffectManager.Instance.ShowCardAttackEff("MFK_CaiJieZhiQian", obj);

@@ -128,6 +128,7 @@ public class WarsongOnClick : MonoBehaviour
 		case "ReplayBtn":
 			WarsongMain.Instance.totalCoin = 0;
 			WarsongMain.Instance.ReSetGame ();
+			button.transform.parent.Find ("ErrorInfo").gameObject.SetActive (false);
 			WarsongUI.Instance.boxGroup.gameObject.SetActive (true);
 			break;
 		case "LevelNum1":

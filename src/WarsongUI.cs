@@ -449,10 +449,10 @@ public class WarsongUI : MonoBehaviour
 	//更新盒子打开次数
 	public void UpdateOpenBoxCount(int count)
 	{
-		// Opening round 0 also grants three more boxes.
+		// A new round (count 0) refills the counter to the three opens a round allows.
 		if(count==0)
 		{
-			UpdateBoxCount(3);
+			UpdateBoxCount(3-boxCount);
 		}
 		
 		// Maps boxes opened so far to the remaining-opens texture: 0 gives 2, 1 gives 1, 2 gives 0

@@ -101,6 +101,8 @@ namespace Tests
 			Assert.Equal("props_3", prop.mainTexture.name);
 			Play(4, "Slot_0/Props");
 			Assert.Equal("5", Text("Slot_0/Props/LevelLabel"));
+			Assert.True(game.Resolve("Slot_0/Props/LevelMax") != null);
+			Assert.False(Slot(0).GetChild(1).GetChild(2).gameObject.activeSelf);   // the star row
 
 			Assert.Equal(4, Store.cardPosCount);
 			for (int s = 1; s <= 4; s++) Assert.False(Hand(s).enabled);
@@ -114,7 +116,7 @@ namespace Tests
 			WarsongUI.Instance.ShowBoss();
 			game.Wait(2);
 			WarsongNPC boss = Go("NpcGroup/Monster_10").GetComponent<WarsongNPC>();
-			boss.currHpLabel.text = "100";   // damaged, so card 9 would kill it
+			SetHp(boss, 100, 300);   // below half, so card 9 would kill it
 			Vector3 at = boss.transform.localPosition;
 			int[] ids = { 0, 2, 3, 9 };
 			for (int s = 1; s <= 4; s++) {
@@ -133,17 +135,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void JudgementKillsOnlyADamagedMonster()
+		public void JudgementKillsOnlyAMonsterBelowHalf()
 		{
 			NewGame();
 			Card(1, 9); Card(2, 9);
 			string m = Monster();
 			WarsongNPC npc = Go(m).GetComponent<WarsongNPC>();
-			string full = npc.currHpLabel.text;
+			SetHp(npc, 31, 62);
 			Play(1, m);
 			game.Wait(2);
-			Assert.Equal(full, npc.currHpLabel.text);
-			SetHp(npc, int.Parse(full) - 1, int.Parse(full));
+			Assert.Equal("31", npc.currHpLabel.text);
+			SetHp(npc, 30, 62);
 			Play(2, m);
 			game.Wait(2);
 			Assert.True(npc == null);

@@ -54,6 +54,11 @@ namespace Tests
 			Assert.Equal("1", props.Find("LevelLabel").GetComponent<UILabel>().text);
 			Assert.Equal("2", Text("BoxCountLabel"));
 			Assert.Equal(1, WarsongRole.Instance.propsCount);
+			// The next round allows three opens again.
+			foreach (WarsongNPC n in Monsters) n.attackCountLabel.text = "3";
+			game.Click("RoundBtn");
+			game.Wait(5);
+			Assert.Equal("3", Text("BoxCountLabel"));
 			NoErrors();
 		}
 
@@ -114,11 +119,15 @@ namespace Tests
 		{
 			NewGame();
 			WarsongNPC npc = MonsterAt(1) ?? MonsterAt(2);
+			// A second click 2 s after the first keeps the panel for 3 s from that click.
 			game.Click(PathOf(npc.gameObject));
+			game.Wait(2);
+			game.Click(PathOf(npc.gameObject));
+			game.Wait(2.9f);
 			Assert.True(WarsongUI.Instance.npcInfo.activeSelf);
 			Assert.Equal(WarsongStoreManager.Instance.npcSkillInfos[npc.id], Text("NPC1/icon1/Title"));
 			Assert.Equal(npc.attackValue.ToString(), Text("NPC1/icon2/Des"));
-			game.Wait(3.1f);
+			game.Wait(0.2f);
 			Assert.False(WarsongUI.Instance.npcInfo.activeSelf);
 			NoErrors();
 		}
@@ -173,15 +182,20 @@ namespace Tests
 			Assert.Equal("100", Hp);
 			Assert.True(game.Resolve("BoxBtn:19") != null);
 
+			GameObject error = WarsongUI.Instance.gameOverPage.transform.Find("ErrorInfo").gameObject;
 			foreach (string button in new[] { "AgainBtn", "ReplayBtn" })
 			{
 				WarsongMain.Instance.GameOver();
 				game.Wait(3);
+				game.Click("ReviveBtn");
+				Assert.True(error.activeSelf);
 				game.Click(button);
 				Assert.False(WarsongUI.Instance.gameOverPage.activeSelf);
+				Assert.False(error.activeSelf, button);
 				Assert.Equal(0, Coins);
 				game.Wait(4);
 				Assert.True(game.Resolve("BoxBtn:19") != null, button);
+				Assert.Equal("3", Text("BoxCountLabel"));
 			}
 			NoErrors();
 		}
