@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Spine.Unity;
 using UnityEngine;
 
 namespace Host {
@@ -108,7 +109,7 @@ namespace Host {
 
 		public bool Wait(float seconds) { Engine.Run(seconds); return true; }
 
-		// The screen's stand-in: active objects as an indented tree with widget state and screen position.
+		// The screen's stand-in: active objects as an indented tree with widget, sprite, skeleton and playing-sound state and screen position.
 		public string Look(string path = null) {
 			Engine.Step();
 			IEnumerable<GameObject> tops = Engine.Roots.ToList();
@@ -133,7 +134,19 @@ namespace Host {
 				if (tex.fillAmount < 1) sb.Append(" fill=").Append(tex.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
 				if (!tex.enabled) sb.Append(" disabled");
 			}
-			if ((label != null || tex != null || go.GetComponent<BoxCollider>() != null) && Cam() != null) {
+			SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+			if (sprite != null) sb.Append(" sprite=").Append(sprite.sprite != null ? sprite.sprite.name : "none").Append(sprite.enabled ? "" : " disabled");
+			SkeletonAnimation skel = go.GetComponent<SkeletonAnimation>();
+			if (skel != null) {
+				sb.Append(" skeleton=").Append(skel.skeletonDataAsset != null ? skel.skeletonDataAsset.name : "none");
+				Spine.TrackEntry track = skel.state != null ? skel.state.GetCurrent(0) : null;
+				if (track != null) sb.Append(" anim=").Append(track.Animation.Name);
+				if (!skel.enabled) sb.Append(" disabled");
+			}
+			AudioSource audio = go.GetComponent<AudioSource>();
+			bool playing = audio != null && audio.isPlaying;
+			if (playing) sb.Append(" clip=").Append(audio.clip.name).Append(audio.enabled ? "" : " disabled");
+			if ((label != null || tex != null || sprite != null || skel != null || playing || go.GetComponent<BoxCollider>() != null) && Cam() != null) {
 				Vector3 p = ScreenPoint(go);
 				sb.Append(" @").Append(Mathf.RoundToInt(p.x)).Append(',').Append(Mathf.RoundToInt(p.y));
 			}
