@@ -120,7 +120,8 @@ namespace Host {
 			GameObject startRoot = Add("StartGame", ui);
 			GameObject startGamePage = Add("StartGamePage", startRoot);
 			Anim(startGamePage, "Start_BG", "OpenMask", "CloseMask");
-			W("Black_BG_4", startRoot, 0, 0, T("black"), 0, 0, false);
+			// The attack mask: while it is up, its screen-sized collider, in front of all others, takes every click, press and drag.
+			W("Black_BG_4", startRoot, 0, 0, T("black"), 960, 640, false).GetComponent<BoxCollider>().center = new Vector3(0, 0, -1);
 
 			// ---- fight page ----
 			GameObject fightPage = Add("FightPage", ui);

@@ -111,6 +111,14 @@ public class WarsongNPC : MonoBehaviour
 		this.npcSA.gameObject.GetComponent<Collider>().enabled = false;
 		this.npcSA.gameObject.transform.Find("NpcHp").gameObject.SetActive(false);
 		this.npcSA.transform.parent = WarsongUI.Instance.fightBGPage.transform;
+		// It left NpcGroup, so the queued child indices after its own move down by one.
+		for (int i = 0; i < WarsongNPCManager.Instance.attactList.Count; i++)
+		{
+			if (WarsongNPCManager.Instance.attactList[i] > this.tempPosId)
+			{
+				WarsongNPCManager.Instance.attactList[i]--;
+			}
+		}
 		base.gameObject.transform.Find("BG_1").gameObject.SetActive(false);
 		WarsongNPCManager.Instance.dieCount++;
 		WarsongNPCManager.Instance.currDieCount++;

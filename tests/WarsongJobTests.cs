@@ -70,7 +70,7 @@ namespace Tests
 			SetHp(target, 100, 100);
 			GameObject sword = OpenBox(0, 0);
 			game.Drag("Slot_0/Props", PathOf(target.gameObject));
-			game.Wait(1);
+			game.Wait(2);
 			Assert.Equal((100 - WarsongPropsManager.Instance.attackValues[0]).ToString(), target.currHpLabel.text);
 			// The used slot closes again with a new prop under it.
 			Assert.True(Slot(0).GetChild(0).gameObject.activeSelf);

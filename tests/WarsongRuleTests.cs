@@ -11,6 +11,14 @@ namespace Tests
 		public void ThreeBoxesARoundThenNone()
 		{
 			NewGame();
+			// No box opens under the mask that the monsters' turn raises.
+			foreach (WarsongNPC n in Monsters) n.attackCountLabel.text = "2";
+			game.Click("RoundBtn");
+			game.Wait(0.5f);
+			game.Click("Slot_0/BoxBtn");
+			Assert.False(Slot(0).GetChild(1).gameObject.activeSelf);
+			Assert.Equal("3", Text("BoxCountLabel"));
+			game.Wait(5);
 			for (int i = 0; i < 4; i++) game.Click("Slot_" + i + "/BoxBtn");
 			Assert.False(Slot(3).GetChild(1).gameObject.activeSelf);
 			Assert.Equal(3, WarsongMain.Instance.currOpenBoxCount);
@@ -151,6 +159,39 @@ namespace Tests
 			NoErrors();
 		}
 
+		// The first of three attackers dies of its own hit, reflected by card 1, and leaves NpcGroup
+		// while the queue holds child indices: the other two still strike, once each.
+		[Fact]
+		public void ReflectKillLeavesTheOtherAttackersTheirStrikes()
+		{
+			NewGame();
+			while (Monsters.Length < 3)
+			{
+				WarsongNPCManager.Instance.updateNpcCount = 1;
+				WarsongNPCManager.Instance.UpdateCreatNpc();
+			}
+			game.Wait(1);
+			WarsongNPC[] monsters = Monsters;
+			for (int i = 0; i < monsters.Length; i++)
+			{
+				monsters[i].attackCountLabel.text = i < 3 ? "0" : "2";
+				monsters[i].transform.Find("State/Risk").gameObject.SetActive(false);
+				monsters[i].transform.Find("State/skill").gameObject.SetActive(false);
+			}
+			SetHp(monsters[0], 1, 50);
+			WarsongStoreManager.Instance.cards[1].GetComponent<UITexture>().mainTexture = WarsongStoreManager.Instance.cardSkillTexs[1];
+			game.Drag("CardGroup/MagicCard_2", "LeadRole");
+			game.Click("RoundBtn");
+			game.Wait(8);
+			Assert.True(monsters[0] == null);
+			// Three hits drained three fifths of the gauge (a dodged hit drains it too).
+			Assert.Equal(0.4f, WarsongRole.Instance.skillBar.fillAmount, 3);
+			NoErrors();
+			Assert.Null(game.Resolve("Black_BG_4"));
+			Assert.True(WarsongUI.Instance.roundBtn.activeSelf);
+			OpenBox(0);
+		}
+
 		[Fact]
 		public void ShieldAbsorbsBreaksOrPassesTheRest()
 		{
@@ -188,7 +229,7 @@ namespace Tests
 			foreach (WarsongNPC n in monsters) SetHp(n, 200, 200);
 			OpenBox(0, 1);
 			game.Drag("Slot_0/Props", PathOf(monsters.Last().gameObject));
-			game.Wait(1);
+			game.Wait(2);
 			string hit = (200 - WarsongPropsManager.Instance.attackValues[1]).ToString();
 			Assert.All(monsters, n => Assert.Equal(hit, n.currHpLabel.text));
 
