@@ -44,6 +44,7 @@ public class TopEye : MonoBehaviour {
 	/// after a one-second delay, then CloseCup runs.
 	/// </summary>
 	public void OpenCup(){
+		enableClickCup=false;
 		for(int i=0;i<3;i++){
 			cups[i].transform.localPosition=cupPos1[i];
 		}
@@ -142,8 +143,8 @@ public class TopEye : MonoBehaviour {
 		Destroy(cups[2].GetComponent<TweenPosition>());
 	}
 	/// <summary>
-	/// Ten swaps, 0.5 s apart, each 0.5 s long; cupResetPos is set only before the tenth so
-	/// OnStopCup finalises once.
+	/// Ten swaps, each 0.5 s long, each begun once the previous one's OnStopCup has removed its
+	/// tweens; cupResetPos is set only before the tenth so OnStopCup finalises once.
 	/// </summary>
 	public IEnumerator ConfuseCup(){//混淆杯子次数
 		for(int i=0;i<10;i++){
@@ -214,6 +215,9 @@ public class TopEye : MonoBehaviour {
 			}
 
 			yield return new WaitForSeconds(0.5f);
+			while(cups[0].GetComponent<TweenPosition>()||cups[1].GetComponent<TweenPosition>()||cups[2].GetComponent<TweenPosition>()){
+				yield return null;
+			}
 		}
 
 	yield return new WaitForSeconds(1.0f);

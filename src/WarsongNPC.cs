@@ -107,7 +107,7 @@ public class WarsongNPC : MonoBehaviour
 		WarsongUI.Instance.UpdateCoin(roundCoin);
 		WarsongEffectManager.Instance.ShowCoinEff(this.gameObject.transform.localPosition.x);
 		this.npcSA.state.SetAnimation(0, "Die", false);
-		WarsongSound.Instance.PlayEffectSound(WarsongSound.Instance.npcClips[11], 0f);
+		WarsongSound.Instance.PlayEffectSound(WarsongSound.Instance.npcClips[20], 0f);
 		this.npcSA.gameObject.GetComponent<Collider>().enabled = false;
 		this.npcSA.gameObject.transform.Find("NpcHp").gameObject.SetActive(false);
 		this.npcSA.transform.parent = WarsongUI.Instance.fightBGPage.transform;
@@ -449,9 +449,9 @@ public class WarsongNPC : MonoBehaviour
 		else
 		{
 			yield return new WaitForSeconds(0.667f);
-			// For id 7, a SkillEff left over from its skill turn returns the full incoming damage
-			// to the player. The effect and the skill icon are then cleared.
-			if (this.id == 7 && base.transform.Find("SkillEff") != null)
+			// For ids 7 and 17, a SkillEff left over from its skill turn returns the full incoming
+			// damage to the player. The effect and the skill icon are then cleared.
+			if ((this.id == 7 || this.id == 17) && base.transform.Find("SkillEff") != null)
 			{
 				base.StartCoroutine(this.PlayNpcAttackEff(5, true));
 				base.transform.Find("State/skill").gameObject.SetActive(false);
@@ -530,7 +530,12 @@ public class WarsongNPC : MonoBehaviour
 	private IEnumerator SetIdleSA(float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		this.npcSA.state.SetAnimation(0, "Idle", true);
+		// A monster that died meanwhile (both death paths turn its collider off) keeps its Die
+		// animation.
+		if (this.npcSA.gameObject.GetComponent<Collider>().enabled)
+		{
+			this.npcSA.state.SetAnimation(0, "Idle", true);
+		}
 		yield break;
 	}
 

@@ -66,8 +66,9 @@ public class WarsongNPCManager : MonoBehaviour
 			}
 		}
 
-		// No attacker: the overlay shows for 3.3 seconds, then props level up and the open-box and
-		// attack counters reset to zero.
+		// No attacker: the overlay shows for 3.3 seconds, then props level up, the open-box and
+		// attack counters reset to zero and the round button comes back. With attackers it stays
+		// hidden until EnableRoleAttack restores the hero's turn.
 		if (Instance.attactList.Count == 0) {
 			WarsongUI.Instance.startGamePage.transform.parent.Find ("Black_BG_4").gameObject.SetActive (true);
 			yield return new WaitForSeconds (3.3f);
@@ -76,6 +77,7 @@ public class WarsongNPCManager : MonoBehaviour
 			WarsongMain.Instance.currOpenBoxCount = 0;
 			WarsongMain.Instance.currAttackCount = 0;
 			WarsongUI.Instance.UpdateOpenBoxCount (0);
+			WarsongUI.Instance.roundBtn.SetActive (true);
 		} else {
 			yield return new WaitForSeconds (1);
 			WarsongUI.Instance.roundBtn.SetActive (false);
@@ -87,9 +89,6 @@ public class WarsongNPCManager : MonoBehaviour
 			npcGroup.GetChild (id).GetComponent<WarsongNPC> ().PlayAttack ();
 			Instance.attactList.RemoveAt (0);
 		}
-		// This runs on both branches, so the round button is shown again even after the attacker
-		// branch hid it.
-		WarsongUI.Instance.roundBtn.SetActive (true);
 	}
 
 	public void UpdateCreatNpc ()

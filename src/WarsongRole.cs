@@ -551,6 +551,13 @@ public class WarsongRole : MonoBehaviour
                     //角色失败
                     WarsongMain.Instance.GameOver();
                     roleSA.state.SetAnimation(0, "Die", false);
+                    // Enemies still queued strike no more, and the hero's turn comes back as it
+                    // does after the last attacker (which has already started it).
+                    if (WarsongNPCManager.Instance.attactList.Count != 0)
+                    {
+                        WarsongNPCManager.Instance.attactList.Clear();
+                        StartCoroutine(EnableRoleAttack());
+                    }
                     yield return null;
                 }
                 else

@@ -81,7 +81,7 @@ public class WarsongUI : MonoBehaviour
 	
 	int currOpenBoxCount = 3;
 	public int boxCount = 3;
-	float xx = 0.8f;
+	float xx = 0f;
 
 	public GameObject m_NextRoundPage = null;
 	
@@ -135,8 +135,8 @@ public class WarsongUI : MonoBehaviour
 
 	void Update()
 	{
-		// xx is tweened from 0.8 to 0 in IEShowBoss; while it is non-zero the shared NPC material
-		// gets the fill every frame, and once the tween reaches 0 the writes stop.
+		// xx is set to 0.8 and tweened to 0 in IEShowBoss; while it is non-zero the shared NPC
+		// material gets the fill every frame, and once the tween reaches 0 the writes stop.
 		if(xx!=0)
 		{
 			npcMt.EnableKeyword("_FillPhase");
@@ -787,8 +787,8 @@ public class WarsongUI : MonoBehaviour
 		
 		obj.GetComponent<WarsongNPC>().DieReset(0);
 
-		// Fades the boss fill from the current xx to 0 over two seconds; Update pushes each step
-		// to npcMt.
+		// Fades the boss fill from 0.8 to 0 over two seconds; Update pushes each step to npcMt.
+		xx = 0.8f;
 		DOTween.To(() => xx, x => xx = x, 0, 2);
 	}
 	

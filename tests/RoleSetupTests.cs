@@ -63,6 +63,11 @@ namespace Tests
 			role.skillBar.fillAmount = 0;
 			game.Click("SkillBtn");
 			Assert.Equal("130", Text("CurrHp"));
+			// The altar heals past role 0's 100, up to the role's own cap.
+			GameObject altar = OpenBox(0, 4);
+			int heal = int.Parse(altar.transform.Find("AttackLabel").GetComponent<UILabel>().text);
+			game.Drag("Slot_0/Props", "LeadRole");
+			Assert.Equal((130 + heal).ToString(), Text("CurrHp"));
 			NoErrors();
 		}
 

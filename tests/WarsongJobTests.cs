@@ -104,7 +104,11 @@ namespace Tests
 			foreach (WarsongNPC n in Monsters) n.attackCountLabel.text = "0";
 			int children = Npcs.childCount;
 			game.Click("RoundBtn");
-			game.Wait(10);
+			// While they strike under the mask, the round button stays away.
+			game.Wait(2);
+			Assert.NotNull(game.Resolve("Black_BG_4"));
+			Assert.False(WarsongUI.Instance.roundBtn.activeSelf);
+			game.Wait(8);
 			Assert.True(WarsongNPCManager.Instance.currNpcPos >= 1);
 			Assert.Equal(WarsongNPCManager.Instance.currNpcPos, WarsongMain.Instance.moveTotal);
 			Assert.Equal(-130f * WarsongMain.Instance.moveTotal, WarsongUI.Instance.fightBGPage.transform.localPosition.x, 1);

@@ -147,15 +147,20 @@ namespace Tests
 			Strike(9);
 			Assert.InRange(Coins, 30, 40);
 
-			WarsongNPC reflector = Strike(7);
-			Assert.True(reflector.transform.Find("SkillEff") != null);
-			WarsongRole.Instance.currHp.text = "100";
-			SetHp(reflector, 100, 100);
-			reflector.PlayBeAttack(20);
-			game.Wait(1);
-			Assert.Equal("80", Hp);
-			Assert.Equal("80", reflector.currHpLabel.text);
-			Assert.True(reflector.transform.Find("SkillEff") == null);
+			// The boss form 17 returns a hit as 7 does.
+			foreach (int id in new[] { 7, 17 })
+			{
+				WarsongRole.Instance.currHp.text = "100";
+				WarsongNPC reflector = Strike(id);
+				Assert.True(reflector.transform.Find("SkillEff") != null);
+				WarsongRole.Instance.currHp.text = "100";
+				SetHp(reflector, 100, 100);
+				reflector.PlayBeAttack(20);
+				game.Wait(1);
+				Assert.Equal("80", Hp);
+				Assert.Equal("80", reflector.currHpLabel.text);
+				Assert.True(reflector.transform.Find("SkillEff") == null, "id " + id);
+			}
 			NoErrors();
 		}
 
