@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// One test a Warsong job (DESIGN.md 1-4, 8-12, 14-16), driven through the host's input.
+	// One test a Warsong job, driven through the host's input.
 	public class WarsongJobTests : Play
 	{
 		[Fact]

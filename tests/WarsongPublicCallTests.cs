@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Job 16: public calls that no script makes, called on the running scene.
+	// Public calls that no script makes, called on the running scene.
 	public class WarsongPublicCallTests : Play
 	{
 		[Fact]
