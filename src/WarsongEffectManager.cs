@@ -123,13 +123,13 @@ public class WarsongEffectManager : MonoBehaviour {
 	}
 	
 	public void ShowNpcChangePos(float posX){
-		GameObject effObj = (GameObject)GameObject.Instantiate(effectObjs[2]);
+		GameObject effObj = GameObject.Instantiate(effectObjs[2]);
 		effObj.transform.parent = effectRoot.transform;
 		effObj.SetActive(true);
 		effObj.transform.localPosition = new Vector3(posX,346,0);
 	}
 	public void ShowCoinEff(float posX){
-		GameObject effObj = (GameObject)GameObject.Instantiate(effectObjs[4]);
+		GameObject effObj = GameObject.Instantiate(effectObjs[4]);
 		// Parented to the scrolling background so the coin starts where the pickup was.
 		effObj.transform.parent = WarsongUI.Instance.fightBGPage.transform;
 		effObj.transform.localScale = Vector3.one;

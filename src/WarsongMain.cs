@@ -101,15 +101,6 @@ public class WarsongMain : MonoBehaviour
             if (hit.collider.gameObject.name.Contains("Monster_"))
             {
                 WarsongSound.Instance.PlaySound(WarsongSound.Instance.roleClips[6]);
-                int id = hit.collider.gameObject.GetComponent<WarsongNPC>().id;
-
-                // An id of 10 is mapped to 0 into a local variable that is not read afterwards.
-                // ShowNpcInfo receives the component itself.
-                if (id == 10)
-                {
-                    id = 0;
-                }
-
                 WarsongNPC npc = hit.collider.gameObject.GetComponent<WarsongNPC>();
 
                 WarsongUI.Instance.ShowNpcInfo(npc, true);
@@ -639,8 +630,7 @@ public class WarsongMain : MonoBehaviour
         WarsongUI.Instance.startGamePage.GetComponent<Animator>().Play("OpenMask");
         // The three start boxes drop in with 0.2 s between them, landing 120 units apart at x =
         // -40, 80 and 200.
-        var tween2 = WarsongUI.Instance.startGameBoxPage.transform.GetChild(0).DOLocalMove(new Vector3(-40, 318, 0), 0.3f);
-        tween2.SetEase(Ease.InBounce);
+        WarsongUI.Instance.startGameBoxPage.transform.GetChild(0).DOLocalMove(new Vector3(-40, 318, 0), 0.3f).SetEase(Ease.InBounce);
         yield return new WaitForSeconds(0.2f);
         WarsongUI.Instance.startGameBoxPage.transform.GetChild(1).DOLocalMove(new Vector3(80, 318, 0), 0.3f);
         yield return new WaitForSeconds(0.2f);
@@ -1156,8 +1146,7 @@ public class WarsongMain : MonoBehaviour
                     temp = 0.2f;
                 }
 
-                int attackValue = 1;
-                attackValue = (int)(WarsongPropsManager.Instance.attackValues[attackId] * temp * 5f) + WarsongPropsManager.Instance.attackValues[attackId];
+                int attackValue = (int)(WarsongPropsManager.Instance.attackValues[attackId] * temp * 5f) + WarsongPropsManager.Instance.attackValues[attackId];
 
                 obj.transform.Find("LevelLabel").GetComponent<UILabel>().text = "5";
                 obj.transform.Find("AttackLabel").GetComponent<UILabel>().text = attackValue.ToString();

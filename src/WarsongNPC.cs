@@ -79,13 +79,10 @@ public class WarsongNPC : MonoBehaviour
 			// The max label holds " " plus the number, so splitting on ' ' gives an empty entry
 			// and then the value. For " 120", [1] is "120", and 60 current HP fills the bar to
 			// 0.5.
-			this.npcHpBar.fillAmount = (float)int.Parse(this.currHpLabel.text) / float.Parse(this.maxHpLabel.text.Split(new char[]
-			{
-				' '
-			})[1]);
+			this.npcHpBar.fillAmount = int.Parse(this.currHpLabel.text) / float.Parse(this.maxHpLabel.text.Split(' ')[1]);
 			return;
 		}
-		this.beAttackHpLabel.text = string.Empty + hp.ToString();
+		this.beAttackHpLabel.text = hp.ToString();
 		this.beAttackHpLabel.gameObject.SetActive(false);
 		this.beAttackHpLabel.transform.Find("BG").GetComponent<UITexture>().color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
 		this.beAttackHpLabel.gameObject.SetActive(true);
@@ -94,10 +91,7 @@ public class WarsongNPC : MonoBehaviour
 		if (int.Parse(this.currHpLabel.text) - hp > 0)
 		{
 			this.currHpLabel.text = (int.Parse(this.currHpLabel.text) - hp).ToString();
-			this.npcHpBar.fillAmount = (float)int.Parse(this.currHpLabel.text) / float.Parse(this.maxHpLabel.text.Split(new char[]
-			{
-				' '
-			})[1]);
+			this.npcHpBar.fillAmount = int.Parse(this.currHpLabel.text) / float.Parse(this.maxHpLabel.text.Split(' ')[1]);
 			return;
 		}
 		this.HideRoleReduceHpEff();
@@ -184,10 +178,7 @@ public class WarsongNPC : MonoBehaviour
 			this.beAttackHpLabel.gameObject.SetActive(false);
 			this.beAttackHpLabel.gameObject.SetActive(true);
 			this.currHpLabel.text = (int.Parse(this.currHpLabel.text) + 10).ToString();
-			this.npcHpBar.fillAmount = (float)int.Parse(this.currHpLabel.text) / float.Parse(this.maxHpLabel.text.Split(new char[]
-			{
-				' '
-			})[1]);
+			this.npcHpBar.fillAmount = int.Parse(this.currHpLabel.text) / float.Parse(this.maxHpLabel.text.Split(' ')[1]);
 			if (this.beAttackCount == 0)
 			{
 				this.npcHpGroup.transform.Find("Skill4").GetComponent<UITexture>().enabled = false;
@@ -225,11 +216,11 @@ public class WarsongNPC : MonoBehaviour
 		{
 			if (base.transform.Find("State/Risk").GetComponent<UITexture>().mainTexture.name == "stateIcon2")
 			{
-				newAtk += Mathf.RoundToInt((float)newAtk * 0.2f);
+				newAtk += Mathf.RoundToInt(newAtk * 0.2f);
 			}
 			else
 			{
-				newAtk -= Mathf.RoundToInt((float)newAtk * 0.3f);
+				newAtk -= Mathf.RoundToInt(newAtk * 0.3f);
 			}
 			base.transform.Find("State/Risk").gameObject.SetActive(false);
 		}
@@ -458,7 +449,7 @@ public class WarsongNPC : MonoBehaviour
 				UnityEngine.Object.Destroy(base.transform.Find("SkillEff").gameObject);
 				WarsongRole.Instance.AddHp(-attackValue);
 			}
-			this.beAttackHpLabel.text = string.Empty + attackValue.ToString();
+			this.beAttackHpLabel.text = attackValue.ToString();
 			this.beAttackHpLabel.gameObject.SetActive(false);
 			this.beAttackHpLabel.transform.Find("BG").GetComponent<UITexture>().color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
 			this.beAttackHpLabel.gameObject.SetActive(true);
@@ -504,10 +495,7 @@ public class WarsongNPC : MonoBehaviour
 				}
 				base.StartCoroutine(this.SetIdleSA(0.667f));
 				this.currHpLabel.text = (temp - attackValue).ToString();
-				this.npcHpBar.fillAmount = (float)(temp - attackValue) / float.Parse(this.maxHpLabel.text.Split(new char[]
-				{
-					' '
-				})[1]);
+				this.npcHpBar.fillAmount = (temp - attackValue) / float.Parse(this.maxHpLabel.text.Split(' ')[1]);
 				// After surviving a hit, an enemy showing stateIcon1 rolls texture index 1 or 2.
 				// It shows that index for 3.3 s and then keeps it as the Risk icon, which changes
 				// its next attack in IEPlayAttack.
@@ -578,13 +566,13 @@ public class WarsongNPC : MonoBehaviour
 			}
 			else
 			{
-				tempHp2 = UnityEngine.Random.Range(30, 60) + (int)((float)WarsongMain.Instance.totalStep * 3.5f);
+				tempHp2 = UnityEngine.Random.Range(30, 60) + (int)(WarsongMain.Instance.totalStep * 3.5f);
 			}
 			// Each earlier pass multiplies HP by 1.2, truncating each time. Two passes turn 50
 			// into 60 and then 72.
 			for (int i = 0; i < OBDEVIK.GameDefine.m_PassTime; i++)
 			{
-				tempHp2 = (int)((float)tempHp2 * 1.2f);
+				tempHp2 = (int)(tempHp2 * 1.2f);
 			}
 			this.currHpLabel.text = tempHp2.ToString();
 			base.transform.DOLocalMoveY(275f, 0.2f, false);
@@ -688,7 +676,7 @@ public class WarsongNPC : MonoBehaviour
 	/// </summary>
 	public int UpdateAttackType()
 	{
-		if (WarsongMain.Instance.currLevel >= 4 && (float)int.Parse(this.currHpLabel.text) < (float)int.Parse(this.maxHpLabel.text) * 0.33f)
+		if (WarsongMain.Instance.currLevel >= 4 && int.Parse(this.currHpLabel.text) < int.Parse(this.maxHpLabel.text) * 0.33f)
 		{
 			return 4;
 		}

@@ -100,7 +100,7 @@ public class WarsongOnClick : MonoBehaviour
 		// This runs after the switch. A button named "MagicCard_N" selects card N, which BuyBtn
 		// then buys.
 		if (name.Contains ("MagicCard_")) {
-			index = int.Parse (name.Split (new char[]{ '_' }) [1]);
+			index = int.Parse (name.Split ('_') [1]);
 			WarsongUI.Instance.ShowCardInfo (index, true, 1);
 		}
 	}

@@ -520,7 +520,7 @@ public class WarsongRole : MonoBehaviour
                 beAttackHp.gameObject.SetActive(false);
                 beAttackHp.gameObject.SetActive(true);
                 pCurrHp.text = (pHp - attackValue).ToString();
-                pHpBar.fillAmount = (float)(pHp - attackValue) / float.Parse(pMaxHp.text.Split(' ')[1]);
+                pHpBar.fillAmount = (pHp - attackValue) / float.Parse(pMaxHp.text.Split(' ')[1]);
                 roleSA.state.SetAnimation(0, "Injured", false);
                 StartCoroutine(SetIdleSA(0.667f));
             }

@@ -212,9 +212,9 @@ public class WarsongUI : MonoBehaviour
 				boxGroup.GetChild(i).GetChild(1).gameObject.AddComponent<ExampleDragDropItem>().restriction = UIDragDropItem.Restriction.None;
 				boxGroup.GetChild(i).GetChild(1).gameObject.GetComponent<ExampleDragDropItem>().prefab = null;
 				
-				GameObject effectObj=Instantiate(WarsongEffectManager.Instance.effectObjs[0]) as GameObject;
-				GameObject effectObj2=Instantiate(WarsongEffectManager.Instance.effectObjs[1]) as GameObject;
-				GameObject effectObj3=Instantiate(WarsongEffectManager.Instance.effectObjs[3]) as GameObject;
+				GameObject effectObj=Instantiate(WarsongEffectManager.Instance.effectObjs[0]);
+				GameObject effectObj2=Instantiate(WarsongEffectManager.Instance.effectObjs[1]);
+				GameObject effectObj3=Instantiate(WarsongEffectManager.Instance.effectObjs[3]);
 				
 				effectObj.name=WarsongEffectManager.Instance.effectObjs[0].name;
 				effectObj2.name=WarsongEffectManager.Instance.effectObjs[1].name;
@@ -781,7 +781,7 @@ public class WarsongUI : MonoBehaviour
 		fightBGPage.transform.Find("Boss_SceneBG_Up/Boss_SceneBG_Up_BG_1").gameObject.SetActive(false);
 		fightBGPage.transform.Find("Boss_SceneBG_Up/Boss_Up").gameObject.SetActive(true);
 		
-		GameObject obj = Instantiate(WarsongNPCManager.Instance.npcs[WarsongNPCManager.Instance.bossIndex])as GameObject;
+		GameObject obj = Instantiate(WarsongNPCManager.Instance.npcs[WarsongNPCManager.Instance.bossIndex]);
 		obj.name=WarsongNPCManager.Instance.npcs[WarsongNPCManager.Instance.bossIndex].name;
 		obj.SetActive(true);
 		
@@ -809,7 +809,7 @@ public class WarsongUI : MonoBehaviour
 		npcMt.SetFloat("_FillPhase", 0.8f);
 		WarsongSound.Instance.PlayBGMusic(WarsongSound.Instance.clips[1]);		
 		
-		GameObject obj = Instantiate(WarsongNPCManager.Instance.npcs[id])as GameObject;
+		GameObject obj = Instantiate(WarsongNPCManager.Instance.npcs[id]);
 		obj.name="PreBoss";
 		obj.SetActive(true);
 		

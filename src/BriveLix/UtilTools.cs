@@ -498,7 +498,7 @@ namespace BriveLix
         /// <returns></returns>
         public static GameObject Instantiate(GameObject original)
         {
-            GameObject copyObj = (GameObject)GameObject.Instantiate(original);
+            GameObject copyObj = GameObject.Instantiate(original);
             // Copying the name drops the "(Clone)" suffix Unity adds to instances.
             copyObj.name = original.name;
             // With no parent, the local values are world values, so the copy sits at the world
@@ -520,7 +520,7 @@ namespace BriveLix
         /// <returns></returns>
         public static GameObject Instantiate(GameObject original, Transform parent)
         {
-            GameObject copyObj = (GameObject)GameObject.Instantiate(original);
+            GameObject copyObj = GameObject.Instantiate(original);
             copyObj.name = original.name;
             // The parent is set before the reset, so the zeros and unit scale are relative to the
             // parent.
@@ -542,7 +542,7 @@ namespace BriveLix
         /// <returns></returns>
         public static void Instantiate(GameObject original, float destoryTime)
         {
-            GameObject copyObj = (GameObject)GameObject.Instantiate(original);
+            GameObject copyObj = GameObject.Instantiate(original);
             if (!copyObj.activeSelf)
             {
                 copyObj.SetActive(true);
@@ -559,7 +559,7 @@ namespace BriveLix
         /// <returns></returns>
         public static void Instantiate(GameObject original, bool isBake)
         {
-            GameObject copyObj = (GameObject)GameObject.Instantiate(original);
+            GameObject copyObj = GameObject.Instantiate(original);
             if (isBake)
             {
                 // Both the original and the copy must carry a Renderer. Otherwise GetComponent
