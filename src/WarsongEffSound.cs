@@ -10,7 +10,7 @@ public class WarsongEffSound : MonoBehaviour {
 		ad=transform.GetComponent<AudioSource>();
 	}
 	
-	public void PlayEffSiund(AudioClip clip, float delay = 0){
+	public void PlayEffSound(AudioClip clip, float delay = 0){
 		AudioSource ad1=transform.GetComponent<AudioSource>();
 		ad1.clip=clip;
 		ad1.PlayDelayed(delay);

@@ -106,8 +106,8 @@ public class WarsongMain : MonoBehaviour
                 WarsongUI.Instance.ShowNpcInfo(npc, true);
 
                 // The info panel hides itself 3 s after the last click.
-                CancelInvoke("HideNPcInfo");
-                Invoke("HideNPcInfo", 3f);
+                CancelInvoke("HideNpcInfo");
+                Invoke("HideNpcInfo", 3f);
             }
         }
     }
@@ -135,7 +135,7 @@ public class WarsongMain : MonoBehaviour
         }
     }
 
-    void HideNPcInfo()
+    void HideNpcInfo()
     {
         WarsongUI.Instance.ShowNpcInfo(0, false);
     }
@@ -341,7 +341,7 @@ public class WarsongMain : MonoBehaviour
     /// <summary>
     /// End-of-round bookkeeping. It counts down the scarecrow card, applies damage-over-time, and
     /// unlocks props whose lock has expired, then starts the hero walk. The round button is forced
-    /// to appear after 15 s unless StopShowRountBtn cancels it first.
+    /// to appear after 15 s unless StopShowRoundBtn cancels it first.
     /// </summary>
     public void StopAttackNpc()
     {
@@ -400,7 +400,7 @@ public class WarsongMain : MonoBehaviour
     }
 
 
-    public void StopShowRountBtn()
+    public void StopShowRoundBtn()
     {
         CancelInvoke("ShowRoundBtn");
     }

@@ -28,9 +28,9 @@ public class WarsongNPC : MonoBehaviour
 	/// The max label is built from the current label last, so the leading space matches the split
 	/// used by the fill-bar code.
 	/// </summary>
-	public void NPCInit(bool boos)
+	public void NPCInit(bool isBoss)
 	{
-		this.isBoss = boos;
+		this.isBoss = isBoss;
 		this.npcSA = base.gameObject.GetComponent<SkeletonAnimation>();
 		this.currHpLabel.text = this.npcHp.ToString();
 		this.beAttackCount = 0;

@@ -113,7 +113,7 @@ public class WarsongOnClick : MonoBehaviour
 			// The round only ends when the button's texture name is "Btn_end5". Any other texture
 			// just hides the button.
 			if (WarsongUI.Instance.roundBtn.GetComponent<UITexture> ().mainTexture.name == "Btn_end5") {
-				WarsongMain.Instance.StopShowRountBtn ();
+				WarsongMain.Instance.StopShowRoundBtn ();
 				WarsongMain.Instance.m_CanClickRoundOver = false;
 				WarsongSound.Instance.PlaySound (WarsongSound.Instance.roleClips [6]);
 				WarsongMain.Instance.StopAttackNpc ();

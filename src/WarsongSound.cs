@@ -68,7 +68,7 @@ public class WarsongSound : MonoBehaviour
             // Each effect gets its own cloned speaker so effects can overlap; the template needs a
             // WarsongEffSound component.
             GameObject effectSoundSp = Object.Instantiate(effectSoundSpeaker);
-            effectSoundSp.GetComponent<WarsongEffSound>().PlayEffSiund(audio, delay);
+            effectSoundSp.GetComponent<WarsongEffSound>().PlayEffSound(audio, delay);
         }
     }
 

@@ -114,8 +114,8 @@ namespace Tests
 		[Fact]
 		public void SecondsToMinutes()
 		{
-			Assert.Equal("2:05", UtilTools.Sceond2Minute(125));
-			Assert.Equal("61:40", UtilTools.Sceond2Minute(3700));
+			Assert.Equal("2:05", UtilTools.Second2Minute(125));
+			Assert.Equal("61:40", UtilTools.Second2Minute(3700));
 		}
 	}
 }

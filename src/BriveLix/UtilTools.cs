@@ -538,9 +538,9 @@ namespace BriveLix
         /// 复制物体
         /// </summary>
         /// <param name="original">被复制的模型</param>
-        /// <param name="destoryTime">设置多长时间后销毁</param>
+        /// <param name="destroyTime">设置多长时间后销毁</param>
         /// <returns></returns>
-        public static void Instantiate(GameObject original, float destoryTime)
+        public static void Instantiate(GameObject original, float destroyTime)
         {
             GameObject copyObj = GameObject.Instantiate(original);
             if (!copyObj.activeSelf)
@@ -549,7 +549,7 @@ namespace BriveLix
             }
             // The delay is in seconds, and the copy is destroyed after it even if it is still in
             // use.
-            GameObject.Destroy(copyObj, destoryTime);
+            GameObject.Destroy(copyObj, destroyTime);
         }
         /// <summary>
         /// 复制物体
@@ -832,7 +832,7 @@ namespace BriveLix
         /// </summary>
         /// <param name="second"></param>
         /// <returns></returns>
-        public static string Sceond2Minute(int second)
+        public static string Second2Minute(int second)
         {
             string retStr = string.Empty;
             int intM = second / 60;
