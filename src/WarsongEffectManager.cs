@@ -32,7 +32,7 @@ public class WarsongEffectManager : MonoBehaviour {
 		effectRoot.transform.Find(roleSPkEffects[roleId]).gameObject.SetActive(true);
 	}
 	
-	public void ShowRoleAttackEff(int propsId,bool isMax,GameObject pos){
+	public void ShowRoleAttackEff(int propsId,bool isMax,GameObject target){
 		string effName=string.Empty;
 		// The full version uses the "_2" effect names; effects 4 and 5 play without camera shake.
 		if(isMax){//如果满血则加载2毁特效 角色很多是一样的动作 这里锁引了一下一样的动作的效果
@@ -45,7 +45,7 @@ public class WarsongEffectManager : MonoBehaviour {
 		}
 		effectRoot.transform.Find(effName).gameObject.SetActive(false);
 		effectRoot.transform.Find(effName).gameObject.SetActive(true);
-		effectRoot.transform.Find(effName).gameObject.transform.position=new Vector3(pos.transform.position.x,effectRoot.transform.Find(effName).gameObject.transform.position.y,0);
+		effectRoot.transform.Find(effName).gameObject.transform.position=new Vector3(target.transform.position.x,effectRoot.transform.Find(effName).gameObject.transform.position.y,0);
 	}
 	
 	public void ShowNpcAttackEff(int npcId,bool isMax,float xpos){
@@ -93,11 +93,11 @@ public class WarsongEffectManager : MonoBehaviour {
 		effectRoot.transform.Find(effName).gameObject.SetActive(false);
 		effectRoot.transform.Find(effName).gameObject.SetActive(true);
 	}
-	public void ShowCardAttackEff(string effName,GameObject pos){
+	public void ShowCardAttackEff(string effName,GameObject target){
 		effectRoot.transform.Find(effName).gameObject.SetActive(false);
 		effectRoot.transform.Find(effName).gameObject.SetActive(true);
 		// Shifts x back by 130 per moved step to make up for the scrolled background.
-		effectRoot.transform.Find(effName).gameObject.transform.localPosition=new Vector3(pos.transform.localPosition.x-WarsongMain.Instance.moveTotal*130,effectRoot.transform.Find(effName).gameObject.transform.localPosition.y,0);
+		effectRoot.transform.Find(effName).gameObject.transform.localPosition=new Vector3(target.transform.localPosition.x-WarsongMain.Instance.moveTotal*130,effectRoot.transform.Find(effName).gameObject.transform.localPosition.y,0);
 	}
 	public void ShowEff(string name,bool isShow=true){
 		if(isShow){

@@ -424,9 +424,9 @@ public class WarsongMain : MonoBehaviour
 
 
         //计算需要行走的距离
-        var temp = WarsongNPCManager.Instance.diePosIdList.Count;
+        var remaining = WarsongNPCManager.Instance.diePosIdList.Count;
 
-        if (temp != 0)
+        if (remaining != 0)
         {
             // The list must be sorted before the loop, because the loop only ever looks at element
             // 0. With cleared positions {3,1,2} and currNpcPos 1, sorting gives 1,2,3, so the hero
@@ -434,7 +434,7 @@ public class WarsongMain : MonoBehaviour
             WarsongNPCManager.Instance.diePosIdList.Sort();
 
 
-            while (temp > 0)
+            while (remaining > 0)
             {
                 // The loop stops at the first gap. With cleared positions {1,3} and currNpcPos 1,
                 // only 1 step is taken, and 3 stays in the list until position 2 is cleared.
@@ -444,11 +444,11 @@ public class WarsongMain : MonoBehaviour
                     WarsongNPCManager.Instance.updateNpcCount++;
                     WarsongNPCManager.Instance.diePosIdList.RemoveAt(0);
                     moveCount += 1;
-                    temp--;
+                    remaining--;
                 }
                 else
                 {
-                    temp = 0;
+                    remaining = 0;
                 }
             }
 
@@ -1140,13 +1140,13 @@ public class WarsongMain : MonoBehaviour
                 int attackId = int.Parse(obj.GetComponent<UITexture>().mainTexture.name.Split('_')[1]);
                 // Maxing a prop adds 5 levels' worth of bonus: 30% per level for ids below 4, 20%
                 // for ids 4 and up. With base 40 and id 2: (int)(40 * 0.3 * 5) + 40 = 100.
-                float temp = 0.3f;
+                float fixFloat = 0.3f;
                 if (attackId >= 4)
                 {
-                    temp = 0.2f;
+                    fixFloat = 0.2f;
                 }
 
-                int attackValue = (int)(WarsongPropsManager.Instance.attackValues[attackId] * temp * 5f) + WarsongPropsManager.Instance.attackValues[attackId];
+                int attackValue = (int)(WarsongPropsManager.Instance.attackValues[attackId] * fixFloat * 5f) + WarsongPropsManager.Instance.attackValues[attackId];
 
                 obj.transform.Find("LevelLabel").GetComponent<UILabel>().text = "5";
                 obj.transform.Find("AttackLabel").GetComponent<UILabel>().text = attackValue.ToString();

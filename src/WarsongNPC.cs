@@ -453,10 +453,10 @@ public class WarsongNPC : MonoBehaviour
 			this.beAttackHpLabel.gameObject.SetActive(false);
 			this.beAttackHpLabel.transform.Find("BG").GetComponent<UITexture>().color = new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
 			this.beAttackHpLabel.gameObject.SetActive(true);
-			int temp = int.Parse(this.currHpLabel.text);
+			int tempCurrHp = int.Parse(this.currHpLabel.text);
 			// Damage equal to current HP also kills. The label is forced to "0" rather than going
 			// negative.
-			if (temp <= attackValue)
+			if (tempCurrHp <= attackValue)
 			{
 				this.currHpLabel.text = "0";
 				this.npcHpBar.fillAmount = 0f;
@@ -494,8 +494,8 @@ public class WarsongNPC : MonoBehaviour
 					this.npcSA.state.SetAnimation(0, "Injured", false);
 				}
 				base.StartCoroutine(this.SetIdleSA(0.667f));
-				this.currHpLabel.text = (temp - attackValue).ToString();
-				this.npcHpBar.fillAmount = (temp - attackValue) / float.Parse(this.maxHpLabel.text.Split(' ')[1]);
+				this.currHpLabel.text = (tempCurrHp - attackValue).ToString();
+				this.npcHpBar.fillAmount = (tempCurrHp - attackValue) / float.Parse(this.maxHpLabel.text.Split(' ')[1]);
 				// After surviving a hit, an enemy showing stateIcon1 rolls texture index 1 or 2.
 				// It shows that index for 3.3 s and then keeps it as the Risk icon, which changes
 				// its next attack in IEPlayAttack.

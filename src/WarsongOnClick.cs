@@ -221,8 +221,8 @@ public class WarsongOnClick : MonoBehaviour
 	void ButtonPress (GameObject button, bool isPress)
 	{
 		string name = button.name;
-		string[] enemyNames = name.Split ('_');
-		string nameType = enemyNames [0];
+		string[] nameParts = name.Split ('_');
+		string nameType = nameParts [0];
 		if (nameType != "Props") {
 			return;
 		}
@@ -238,8 +238,8 @@ public class WarsongOnClick : MonoBehaviour
 	void CardButtonPress (GameObject button, bool isPress)
 	{
 		string name = button.name;
-		string[] enemyNames = name.Split ('_');
-		string nameType = enemyNames [0];
+		string[] nameParts = name.Split ('_');
+		string nameType = nameParts [0];
 		if (nameType != "MagicCard") {
 			return;
 		}
@@ -255,8 +255,8 @@ public class WarsongOnClick : MonoBehaviour
 	void PropsButtonPress (GameObject button, bool isPress)
 	{
 		string name = button.name;
-		string[] enemyNames = name.Split ('_');
-		string nameType = enemyNames [0];
+		string[] nameParts = name.Split ('_');
+		string nameType = nameParts [0];
 		if (nameType != "Props") {
 			return;
 		}

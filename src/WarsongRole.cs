@@ -77,8 +77,8 @@ public class WarsongRole : MonoBehaviour
         BGMusic_6,
     }
 
-    //当前NPC位置
-    GameObject npcPos;
+    //当前攻击目标
+    GameObject attackTarget;
 
     //初始化
     #region --
@@ -299,7 +299,7 @@ public class WarsongRole : MonoBehaviour
         switch (type)
         {
             case 5://防护 
-                npcPos = roles[0];
+                attackTarget = roles[0];
                 PlayLevelUpSA();
                 StartCoroutine(PlayRoleAttackEff(type, isMax));
                 int attackValue = int.Parse(button.transform.Find("AttackLabel").GetComponent<UILabel>().text);
@@ -312,7 +312,7 @@ public class WarsongRole : MonoBehaviour
                 pHpBar.fillAmount = 1;
                 break;
             case 4://祭坛
-                npcPos = roles[0];
+                attackTarget = roles[0];
                 PlayLevelUpSA();
                 StartCoroutine(PlayRoleAttackEff(type, isMax));
                 int attValue = int.Parse(button.transform.Find("AttackLabel").GetComponent<UILabel>().text);
@@ -373,7 +373,7 @@ public class WarsongRole : MonoBehaviour
                     {
                         WarsongUI.Instance.roleCardStates[1].SetActive(false);
                     }
-                    npcPos = npc;
+                    attackTarget = npc;
                     //播放角色攻击特效
                     StartCoroutine(PlayRoleAttackEff(type, isMax));
                     //攻击全部怪物，需要特殊处理，消灭怪物的时候，需要处理
@@ -386,7 +386,7 @@ public class WarsongRole : MonoBehaviour
                     if (type == 0)
                     {
                         npc.GetComponent<WarsongNPC>().PlayBeAttack(attackValue1);
-                        npcPos = npc;
+                        attackTarget = npc;
                         //卡牌：增加一个反伤护盾，根据反伤创建恢复技能
                         if (WarsongUI.Instance.roleCardStates[1].activeInHierarchy)
                         {
@@ -407,7 +407,7 @@ public class WarsongRole : MonoBehaviour
                         if (npc.GetComponent<WarsongNPC>().posId == WarsongNPCManager.Instance.currNpcPos)
                         {
                             npc.GetComponent<WarsongNPC>().PlayBeAttack(attackValue1);
-                            npcPos = npc;
+                            attackTarget = npc;
                             //卡牌：增加一个反伤护盾，根据反伤创建恢复技能
                             if (WarsongUI.Instance.roleCardStates[1].activeInHierarchy)
                             {
@@ -647,7 +647,7 @@ public class WarsongRole : MonoBehaviour
     public IEnumerator PlayRoleAttackEff(int id, bool isMax)
     {
         yield return new WaitForSeconds(0.667f);
-        WarsongEffectManager.Instance.ShowRoleAttackEff(id, isMax, npcPos);
+        WarsongEffectManager.Instance.ShowRoleAttackEff(id, isMax, attackTarget);
     }
 
     public void PlayLevelUpSA()

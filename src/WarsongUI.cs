@@ -81,7 +81,7 @@ public class WarsongUI : MonoBehaviour
 	
 	int currOpenBoxCount = 3;
 	public int boxCount = 3;
-	float xx = 0f;
+	float bossFillPhase = 0f;
 
 	public GameObject m_NextRoundPage = null;
 	
@@ -97,11 +97,11 @@ public class WarsongUI : MonoBehaviour
 	{
 		Transform t = fightPage.transform.Find("Start");
 		t.Find("Lv").gameObject.SetActive(true);
-		bool temp = PlayerPrefs.HasKey("PassTime");
-		t.Find("StartBtn").gameObject.SetActive(!temp);
-		t.Find("ContinueGameBtn").gameObject.SetActive(temp);
-		t.Find("RestartGameBtn").gameObject.SetActive(temp);
-		if(temp)
+		bool hasSave = PlayerPrefs.HasKey("PassTime");
+		t.Find("StartBtn").gameObject.SetActive(!hasSave);
+		t.Find("ContinueGameBtn").gameObject.SetActive(hasSave);
+		t.Find("RestartGameBtn").gameObject.SetActive(hasSave);
+		if(hasSave)
 		{
 			GameDefine.m_PassTime=PlayerPrefs.GetInt("PassTime");
 			// Shows the playthrough about to be played, one past the number completed.
@@ -135,12 +135,12 @@ public class WarsongUI : MonoBehaviour
 
 	void Update()
 	{
-		// xx is set to 0.8 and tweened to 0 in IEShowBoss; while it is non-zero the shared NPC
-		// material gets the fill every frame, and once the tween reaches 0 the writes stop.
-		if(xx!=0)
+		// bossFillPhase is set to 0.8 and tweened to 0 in IEShowBoss; while it is non-zero the
+		// shared NPC material gets the fill every frame, and once the tween reaches 0 the writes stop.
+		if(bossFillPhase!=0)
 		{
 			npcMt.EnableKeyword("_FillPhase");
-			npcMt.SetFloat("_FillPhase", xx);
+			npcMt.SetFloat("_FillPhase", bossFillPhase);
 		}
 	}
 
@@ -566,8 +566,8 @@ public class WarsongUI : MonoBehaviour
 		for(int i=0;i<5;i++)
 		{
 			// The enabled flag of a target texture marks that slot as chosen.
-			bool temp= setRoleInfoPage.transform.GetChild(0).Find("TargetProps_"+(i+1)).GetChild(0).GetComponent<UITexture>().enabled;
-			if(temp)
+			bool role0Chosen= setRoleInfoPage.transform.GetChild(0).Find("TargetProps_"+(i+1)).GetChild(0).GetComponent<UITexture>().enabled;
+			if(role0Chosen)
 			{
 				selectRolePage.transform.GetChild(0).GetChild(0).GetChild(0).Find("PropsBg_"+(i+1)).GetChild(0).GetComponent<UITexture>().mainTexture=setRoleInfoPage.transform.GetChild(0).Find("TargetProps_"+(i+1)).GetChild(0).GetComponent<UITexture>().mainTexture;
 			}
@@ -576,8 +576,8 @@ public class WarsongUI : MonoBehaviour
 				selectRolePage.transform.GetChild(0).GetChild(0).GetChild(0).Find("PropsBg_"+(i+1)).GetChild(0).GetComponent<UITexture>().mainTexture=null;
 			}
 			
-			bool temp2= setRoleInfoPage.transform.GetChild(1).Find("TargetProps_"+(i+1)).GetChild(0).GetComponent<UITexture>().enabled;
-			if(temp2)
+			bool role1Chosen= setRoleInfoPage.transform.GetChild(1).Find("TargetProps_"+(i+1)).GetChild(0).GetComponent<UITexture>().enabled;
+			if(role1Chosen)
 			{
 				selectRolePage.transform.GetChild(0).GetChild(0).GetChild(1).Find("PropsBg_"+(i+1)).GetChild(0).GetComponent<UITexture>().mainTexture=setRoleInfoPage.transform.GetChild(1).Find("TargetProps_"+(i+1)).GetChild(0).GetComponent<UITexture>().mainTexture;
 			}
@@ -740,10 +740,9 @@ public class WarsongUI : MonoBehaviour
 	
 	public void MoveBg()
 	{
-		// Despite the names, max is the index of the smaller x of tiles 0 and 1, and min then
-		// becomes the index of the leftmost of all three tiles.
-		int max=bgs[0].transform.localPosition.x<bgs[1].transform.localPosition.x?0:1;
-		int min=bgs[max].transform.localPosition.x<bgs[2].transform.localPosition.x?max:2;
+		// The index of the left one of tiles 0 and 1, then of the leftmost of all three tiles.
+		int leftOfTwo=bgs[0].transform.localPosition.x<bgs[1].transform.localPosition.x?0:1;
+		int leftmost=bgs[leftOfTwo].transform.localPosition.x<bgs[2].transform.localPosition.x?leftOfTwo:2;
 		
 		//关卡1换背景
 		if(WarsongNPCManager.Instance.currNpcLevel==1)
@@ -758,13 +757,13 @@ public class WarsongUI : MonoBehaviour
 		//进入boss房间换背景
 		if(WarsongNPCManager.Instance.currNpcLevel==WarsongNPCManager.Instance.targetBgCount)
 		{
-			bgs[min].GetComponent<SpriteRenderer>().sprite=WarsongResManager.Instance.bgExits[1];
+			bgs[leftmost].GetComponent<SpriteRenderer>().sprite=WarsongResManager.Instance.bgExits[1];
 		}
 		
 		// The leftmost tile jumps right by 2000+712 = 2712, which is three tiles of 904 (the
 		// spacing set at -18, 886 and 1790), so the three sprites keep leapfrogging into one
 		// continuous strip.
-		bgs[min].transform.localPosition=new Vector3(bgs[min].transform.localPosition.x+2000+712,392,0);
+		bgs[leftmost].transform.localPosition=new Vector3(bgs[leftmost].transform.localPosition.x+2000+712,392,0);
 		WarsongNPCManager.Instance.currNpcLevel++;
 	}
 	
@@ -788,8 +787,8 @@ public class WarsongUI : MonoBehaviour
 		obj.GetComponent<WarsongNPC>().DieReset(0);
 
 		// Fades the boss fill from 0.8 to 0 over two seconds; Update pushes each step to npcMt.
-		xx = 0.8f;
-		DOTween.To(() => xx, x => xx = x, 0, 2);
+		bossFillPhase = 0.8f;
+		DOTween.To(() => bossFillPhase, x => bossFillPhase = x, 0, 2);
 	}
 	
 	
